@@ -1,0 +1,321 @@
+/* STAND-IN for the microscope controller card and its Windows driver oasis4i.dll: not the real driver.
+ * It simulates two cards in memory, written from the declarations in src/Oasis.cs only, so that every
+ * call runs and returns results computed from what its caller passed. stubs/oasis4i.targets builds it
+ * into oasis4i.dll.so beside the calling program.
+ * Statuses: 0 success, 1 driver not open, 2 bad argument, 3 outside the limits, 4 file error, 5 timeout.
+ * Cards 0 and 1. AxisID: 1 X, 2 Y, 3 Z, 4 F, 5 T, 6 S. Positions of filters, lenses and changers count
+ * from 1; DAC channels are 1 to 4; components, controllers by index, filter changers, shutters, lamp
+ * channels, apertures, contrast modes and changers count from 0. Positions are in microns. */
+#include <math.h>
+#include <stddef.h>
+#include <stdio.h>
+#include <string.h>
+
+enum { E_OK, E_NOTOPEN, E_ARG, E_LIMIT, E_FILE, E_TIMEOUT };
+enum { NCARD = 2, NAX = 6, NCOMP = 14, NFC = 2, NFIL = 16, NSH = 4, NLENS = 8, NLAMP = 4, NAP = 2,
+       NCM = 4, NCHG = 2, NSUB = 2, NCHGPOS = 6 };
+
+typedef struct {
+    /* settings, put back by OI_SetAxisToDefaults */
+    double step, pitch, guard; /* microns per step, mm per revolution, user-limit guard distance */
+    int cruise, ramp, sense, type, backlash, method, encon, encac, enctol, encresp;
+    /* state */
+    double pos, lo, hi, ul, uh, hsw; /* position, travel, user limits, home switch */
+    int ulon, uhon, init, home, drive;
+} Axis;
+
+typedef struct {
+    int n, pos, method, card, axis, conf, cruise, ramp, home;
+    double upr, hoff, off[NFIL];
+    char name[NFIL][32], desc[NFIL][64];
+} Filt;
+
+typedef struct { int ctrl, comp, opt, sub, pos, open; char name[32]; } Chg;
+
+typedef struct {
+    Axis ax[NAX];
+    int hwmode, afhw, autoopen, extopen, waitcur, multiax, motors, rootflags, syncfield, focjoy[2];
+    unsigned ahm; void *root; char portz[64];
+    int conf[NCOMP], copen[NCOMP], cinit[NCOMP]; char cname[NCOMP][2][32];
+    unsigned short em[4]; unsigned ev[4];
+    double pz, porg, prange, pvolt[2]; int porgdac, pdir, focdev, focread, pdac; unsigned short padc[3];
+    unsigned short dac[4], sweep[6]; int incdec;
+    double pm[6], poff; int pvalid, pflag, pauto, pmethod, ppoints;
+    Filt fc[NFC]; int selfc;
+    double shut[NSH]; int spol[NSH], sax[NSH];
+    int nlens, lens, tmethod; double lmag[NLENS], lna[NLENS], upr, loff; char lname[NLENS][32];
+    double lamp[NLAMP], ap[NAP]; int lampch, toplens, contrast;
+    Chg chg[NCHG];
+    double afrange, afstep, afz0, zfocus; int afspeed, aftol, afmode, afmethod, affine, afdone, afok, nprof;
+    unsigned short afthresh;
+    int vset[4], vwin[4], dafen; unsigned short cam[2], dc1, dafint; short dafpulse;
+    int abortkeys, joyen[3], joysense[3], tben, autosave; unsigned tmo[4], dsp, enc;
+    unsigned short joy[6], moved, tbctl; unsigned char out;
+} Card;
+
+static Card cards[NCARD];
+static int sel, users, inited, lcmd, lret, msgdlg;
+static const char *cur = "";
+static char ldesc[128];
+#define C (&cards[sel])
+#define XA C->ax[0]
+#define YA C->ax[1]
+#define ZA C->ax[2]
+
+static const char *why[] = { "no error", "driver not open", "bad argument", "outside the limits",
+                             "file error", "timeout" };
+static const char *compname[NCOMP] = { "XY stage", "Z focus", "F axis", "T axis", "S axis", "Piezo",
+    "Filter changer", "Shutters", "Turret", "Lamp", "Iris", "Autofocus", "Video", "Joystick" };
+
+/* Records the failure of the current entry for OI_GetLastError and returns its status. */
+static int fail(int e)
+{
+    unsigned h = 0;
+    for (const char *s = cur; *s; s++) h = h * 31 + (unsigned char)*s;
+    lcmd = h & 0x7FFF; lret = e;
+    snprintf(ldesc, sizeof ldesc, "%s: %s", cur, why[e]);
+    return e;
+}
+
+/* Every entry but the session calls: names itself, fails while the driver is not open, returns 0. */
+#define API(name, params, ...) int name params { cur = #name; if (!users) return fail(E_NOTOPEN); \
+    __VA_ARGS__; return 0; }
+#define U(...) __VA_ARGS__
+#define IDX(i, n) if ((unsigned)(i) >= (unsigned)(n)) return fail(E_ARG)
+#define CARD(n) IDX(n, NCARD); Card *c = &cards[n]
+#define COMP(k) IDX(k, NCOMP)
+#define PCT(v) if (!((v) >= 0 && (v) <= 100)) return fail(E_ARG)
+#define SG(S, G, T, f) API(S, (T v), C->f = v) API(G, (T *p), *p = C->f)
+#define SG2(S, G, T, f) API(S, (T a, T b), C->f[0] = a; C->f[1] = b) API(G, (T *a, T *b), *a = C->f[0]; *b = C->f[1])
+#define SG3(S, G, T, f) API(S, (T a, T b, T d), C->f[0] = a; C->f[1] = b; C->f[2] = d) \
+    API(G, (T *a, T *b, T *d), *a = C->f[0]; *b = C->f[1]; *d = C->f[2])
+/* A setter and getter of lv, an element that the index k picks among n from base on. */
+#define ISG(S, G, T, lv, base, n) API(S, (int k, T v), IDX(k - base, n); lv = v) \
+    API(G, (int k, T *p), IDX(k - base, n); *p = lv)
+/* A text setter and getter of the buffer buf, after the check chk of the index k. */
+#define SSG(S, G, chk, buf) API(S, (int k, const char *s), chk; snprintf(buf, sizeof buf, "%s", s)) \
+    API(G, (int k, char *s, int n), chk; return put(s, n, buf))
+
+/* Copies text into a caller's buffer of n bytes: at most n-1 characters and a NUL. */
+static int put(char *d, int n, const char *s)
+{
+    if (n < 1) return fail(E_ARG);
+    snprintf(d, n, "%s", s);
+    return 0;
+}
+
+static int putf(char *d, int n, const char *fmt, int v)
+{
+    char b[64];
+    snprintf(b, sizeof b, fmt, v);
+    return put(d, n, b);
+}
+
+/* Default axis: travel +-half, step size in microns, pitch in mm. */
+static Axis defaxis(int i)
+{
+    static const double d[NAX][3] = { { 50000, 0.1, 2 }, { 37500, 0.1, 2 }, { 5000, 0.02, 0.2 },
+        { 5000, 0.05, 0.5 }, { 18000, 1, 1 }, { 10000, 0.5, 1 } };
+    Axis a = { .step = d[i][1], .pitch = d[i][2], .cruise = 100, .ramp = 10, .sense = 1, .type = 1,
+               .enctol = 10, .encresp = 1, .lo = -d[i][0], .hi = d[i][0], .hsw = -d[i][0] / 2 };
+    return a;
+}
+
+static double flash(int n, int i) { return defaxis(i).pitch * (1.25 + 0.25 * n); }
+
+/* Puts card n back to its defaults: positions, settings, devices. */
+static void reset(int n)
+{
+    Card *c = &cards[n];
+    memset(c, 0, sizeof *c);
+    for (int i = 0; i < NAX; i++) c->ax[i] = defaxis(i);
+    c->motors = 0x3F;
+    for (int k = 0; k < NCOMP; k++) {
+        c->conf[k] = k * 10 + 1;
+        for (int i = 0; i < 2; i++) snprintf(c->cname[k][i], 32, "%s controller %d", compname[k], i + 1);
+    }
+    c->prange = 100; c->pvolt[1] = 10; c->porgdac = 32768; c->pdac = 1; c->padc[1] = 4095; c->padc[2] = 2048;
+    c->pm[5] = 1; c->pmethod = 1; c->ppoints = 1;
+    for (int f = 0; f < NFC; f++) {
+        Filt *p = &c->fc[f];
+        p->n = 6; p->pos = 1; p->card = n; p->axis = f ? 0 : 5; p->cruise = 100; p->ramp = 10; p->upr = 360;
+        for (int i = 0; i < NFIL; i++) snprintf(p->name[i], 32, "Filter %d", i + 1);
+    }
+    static const double mag[] = { 4, 10, 20, 40, 60, 100 }, na[] = { 0.1, 0.25, 0.4, 0.65, 0.85, 1.25 };
+    c->nlens = 6; c->lens = 1; c->upr = 3600;
+    for (int i = 0; i < 6; i++) {
+        c->lmag[i] = mag[i]; c->lna[i] = na[i];
+        snprintf(c->lname[i], 32, "%gx", mag[i]);
+    }
+    for (int i = 0; i < NCHG; i++) { c->chg[i].pos = 1; snprintf(c->chg[i].name, 32, "Changer %d", i); }
+    c->afrange = 50; c->afstep = 1; c->afspeed = 1; c->aftol = 1; c->affine = 10; c->zfocus = 25;
+    c->vwin[1] = 767; c->vwin[3] = 575;
+    for (int i = 0; i < 3; i++) c->joyen[i] = c->joysense[i] = 1;
+    for (int i = 0; i < 4; i++) c->tmo[i] = 10000;
+}
+
+/* Axis by AxisID, or null. */
+static Axis *axp(Card *c, int id) { return id >= 1 && id <= NAX ? &c->ax[id - 1] : 0; }
+#define AX(c, id) Axis *a = axp(c, id); if (!a) return fail(E_ARG)
+
+static int steps(const Axis *a, double v) { return (int)lround(v / a->step); }
+static unsigned maxmove(const Axis *a) { return (unsigned)((a->hi - a->lo) / a->step); }
+static double speed(const Axis *a, int cruise) { return cruise * a->pitch / 50; }
+static int pick(const Axis *a, double mmps)
+{
+    long n = lround(mmps * 50 / a->pitch);
+    return n < 1 ? 1 : n > 255 ? 255 : (int)n;
+}
+
+/* Mask of the axes of c that are driven continuously, and of those at a travel end. */
+static int driven(const Card *c)
+{
+    int m = 0;
+    for (int i = 0; i < NAX; i++) m |= (c->ax[i].drive != 0) << i;
+    return m;
+}
+
+static int atlimit(const Card *c)
+{
+    int m = 0;
+    for (int i = 0; i < NAX; i++) m |= (c->ax[i].pos <= c->ax[i].lo || c->ax[i].pos >= c->ax[i].hi) << i;
+    return m;
+}
+
+static unsigned cstat(const Card *c) { return c->motors | driven(c) << 8 | c->extopen << 16; }
+
+/* Moves the axes of mask m to the targets t (indexed by axis), all or none. */
+static int go(Card *c, int m, const double *t)
+{
+    for (int i = 0; i < NAX; i++) {
+        const Axis *a = &c->ax[i];
+        if (m >> i & 1 && (t[i] < a->lo || t[i] > a->hi || (a->ulon && t[i] < a->ul) || (a->uhon && t[i] > a->uh)))
+            return fail(E_LIMIT);
+    }
+    for (int i = 0; i < NAX; i++) if (m >> i & 1) c->ax[i].pos = t[i];
+    c->moved |= m;
+    return 0;
+}
+
+/* Steps the axes of mask m by the distances d (turned into targets in place). */
+static int step(Card *c, int m, double *d)
+{
+    for (int i = 0; i < NAX; i++) if (m >> i & 1) d[i] += c->ax[i].pos;
+    return go(c, m, d);
+}
+
+static int mv(Card *c, int id, double v)
+{
+    double t[NAX];
+    t[id - 1] = v;
+    return go(c, 1 << (id - 1), t);
+}
+
+static int st(Card *c, int id, double d) { return mv(c, id, c->ax[id - 1].pos + d); }
+
+/* Fails with timeout while an axis of mask m is driven continuously. */
+static int waitm(Card *c, int m) { return driven(c) & m ? fail(E_TIMEOUT) : 0; }
+
+static void halt(Card *c, int m)
+{
+    for (int i = 0; i < NAX; i++) if (m >> i & 1) c->ax[i].drive = 0;
+}
+
+/* Redefines the current position as p; the travel, user limits and home switch move with it. */
+static void setp(Axis *a, double p)
+{
+    double d = p - a->pos;
+    a->pos = p; a->lo += d; a->hi += d; a->ul += d; a->uh += d; a->hsw += d;
+}
+
+/* Sets the travel, which must hold the current position. */
+static int travel(Axis *a, double lo, double hi)
+{
+    if (!(lo <= a->pos && a->pos <= hi)) return fail(E_LIMIT);
+    a->lo = lo; a->hi = hi; a->init = 1;
+    return 0;
+}
+
+static void ulim(Axis *a, double lo, double hi) { a->ul = lo; a->uh = hi; a->ulon = a->uhon = 1; }
+static void alarms(const Axis *a, int *n, int *p) { *n = a->pos <= a->lo; *p = a->pos >= a->hi; }
+/* The travel end that a limit ID names: negative, positive, or 0 for where the axis stands. */
+static double lim(const Axis *a, int id) { return id < 0 ? a->lo : id > 0 ? a->hi : a->pos; }
+
+static unsigned short astat(Card *c, int i)
+{
+    const Axis *a = &c->ax[i];
+    return (a->drive != 0) | (a->pos <= a->lo) << 1 | (a->pos >= a->hi) << 2 | a->home << 3 | a->init << 4 |
+           (a->encon != 0) << 5 | (c->motors >> i & 1) << 6;
+}
+
+/* Controller index of the controller ID of component k, or -1. */
+static int ctlidx(int k, int id)
+{
+    int i = id - k * 10 - 1;
+    return (unsigned)k < NCOMP && (unsigned)i < 2 ? i : -1;
+}
+
+/* Fonctions de base: the session entries work while the driver is closed. */
+int OI_Open(void)
+{
+    if (!inited) for (int i = 0; i < NCARD; i++) reset(i);
+    inited = 1; users++;
+    return 0;
+}
+int OI_OpenEx(int r) { return OI_Open(); }
+int OI_Close(void) { if (users) users--; return 0; }
+int OI_CloseEx(void) { return OI_Close(); }
+int OI_GetDriverOpen(int *p) { *p = users > 0; return 0; }
+int OI_GetUseCount(int *p) { *p = users; return 0; }
+int OI_GetLastError(int *cmd, int *ret, char *d, int n)
+{
+    *cmd = lcmd; *ret = lret;
+    if (n > 0) snprintf(d, n, "%s", ldesc);
+    return 0;
+}
+
+SG(OI_SetHardwareMode, OI_GetHardwareMode, int, hwmode)
+SG(OI_SetAutoFocusHWMode, OI_GetAutoFocusHWMode, int, afhw)
+API(OI_GetAFFitted, (int *p), *p = 1)
+API(OI_ReadPCBStatus, (unsigned *p), *p = cstat(C))
+API(OI_ReadPCBStatusEx, (unsigned short *p), *p = driven(C) | atlimit(C) << 8)
+API(OI_ReadPCBType, (int *p), *p = 40 + sel)
+API(OI_GetCardType, (int n, int *p), IDX(n, NCARD); *p = 40 + n)
+API(OI_GetCardAxisCount, (int n, int *p), IDX(n, NCARD); *p = NAX)
+API(OI_ReadPCBTemperature, (double *p), *p = 36.5 + 1.5 * sel)
+API(OI_Configure, (int k, int id), if (ctlidx(k, id) < 0) return fail(E_ARG); C->conf[k] = id)
+API(OI_GetConfiguration, (int k, int *p), COMP(k); *p = C->conf[k])
+API(OI_OpenComponent, (int k), COMP(k); C->copen[k] = 1)
+API(OI_CloseComponent, (int k), COMP(k); C->copen[k] = 0)
+API(OI_GetComponentStatus, (int k, unsigned *p), COMP(k); *p = C->copen[k] | C->cinit[k] << 1 | C->conf[k] << 8)
+API(OI_GetComponentName, (int k, char *s, int n), COMP(k); return put(s, n, compname[k]))
+API(OI_InitComponent, (int k), COMP(k); C->cinit[k] = 1)
+API(OI_GetAvailControllerCount, (int k, int *p), COMP(k); *p = 2)
+API(OI_GetControllerName, (int k, int i, char *s, int n, int *id), COMP(k); IDX(i, 2); *id = k * 10 + i + 1;
+    return put(s, n, C->cname[k][i]))
+API(OI_SetControllerNameByID, (int k, int id, const char *s), int i = ctlidx(k, id); if (i < 0) return fail(E_ARG);
+    snprintf(C->cname[k][i], 32, "%s", s))
+API(OI_GetControllerID, (int k, int i, int *p), COMP(k); IDX(i, 2); *p = k * 10 + i + 1)
+API(OI_GetControllerCapabilities, (int k, int id, int *p), int i = ctlidx(k, id); if (i < 0) return fail(E_ARG);
+    *p = i ? 0x3 : 0x7)
+SG(OI_SetAutoOpenExtDevice, OI_GetAutoOpenExtDevice, int, autoopen)
+API(OI_OpenExtDevice, (int r), C->extopen = 1)
+SG(OI_SetDefaultWaitCursorEnabled, OI_GetDefaultWaitCursorEnabled, int, waitcur)
+API(OI_ResetHardware, (void), reset(sel))
+API(OI_GetFlashCheckSum, (unsigned short *p), *p = 0xA5C3 ^ 0x1111 * sel)
+API(OI_EnableMotorPower, (int xy, int zf), C->motors = (xy ? 3 : 0) | (zf ? 12 : 0) | (C->motors & 0x30))
+API(OI_EnableMotorPowerEx, (unsigned short *p), C->motors = *p & 0x3F)
+SG(OI_SetAHMDelay, OI_GetAHMDelay, unsigned, ahm)
+API(OI_SetAHMRootUnit, (void *p, int f), C->root = p; C->rootflags = f)
+API(OI_CountCards, (int *p), *p = NCARD)
+API(OI_SelectCard, (int n), IDX(n, NCARD); sel = n)
+API(OI_GetSelectedCard, (int *p), *p = sel)
+API(OI_ReadCardStatus, (int n, unsigned *p), CARD(n); *p = cstat(c))
+SG(OI_SetMultiAxisMode, OI_GetMultiAxisMode, int, multiax)
+API(OI_GetDriverVersion, (char *s, int n), return put(s, n, "4.0.0 stand-in"))
+API(OI_ReadPCBID, (char *s, int n), return putf(s, n, "SIM-%04d", 1001 + sel))
+API(OI_ReadPCBVersion, (char *s, int n), return putf(s, n, "1.%d", 2 + sel))
+API(OI_ReadSerialNum, (int n, char *s, int len), IDX(n, NCARD); return putf(s, len, "SN%06d", 100001 + n))
+API(OI_ReadPCBName, (int n, char *s, int len), IDX(n, NCARD); return putf(s, len, "Stand-in card %d", n))
+/* Gestion des settings: error reporting. The stand-in shows no dialog; it keeps the flag. */
+API(OI_EnableMsgReportDlg, (int b), msgdlg = b)
