@@ -319,3 +319,74 @@ API(OI_ReadSerialNum, (int n, char *s, int len), IDX(n, NCARD); return putf(s, l
 API(OI_ReadPCBName, (int n, char *s, int len), IDX(n, NCARD); return putf(s, len, "Stand-in card %d", n))
 /* Gestion des settings: error reporting. The stand-in shows no dialog; it keeps the flag. */
 API(OI_EnableMsgReportDlg, (int b), msgdlg = b)
+API(OI_SetPitchFromFlashXYZ, (void), for (int i = 0; i < 3; i++) C->ax[i].pitch = flash(sel, i))
+API(OI_FlashReadAxisPitch, (int id, double *p), AX(C, id); *p = flash(sel, id - 1))
+
+/* Axe motorises gestion base. AXF: an AxisID call on the selected card, P its other parameters;
+ * EX: the same and its Ex form on card cn. */
+#define AXF(N, P, ...) API(N, (int id U P), Card *c = C; AX(c, id); __VA_ARGS__)
+#define EX(N, P, ...) AXF(N, P, __VA_ARGS__) API(N##Ex, (int cn, int id U P), CARD(cn); AX(c, id); __VA_ARGS__)
+#define AXSG(M, S, G, T, f) M(S, (, T v), a->f = v) M(G, (, T *p), *p = a->f)
+API(OI_GetTotalAxisCount, (int *p), *p = NCARD * NAX)
+AXF(OI_GetAxisEnabled, (, int *p), *p = c->motors >> (id - 1) & 1)
+EX(OI_MoveAxis, (, double v, int w), return mv(c, id, v))
+EX(OI_ReadAxis, (, double *p), *p = a->pos)
+EX(OI_StepAxis, (, double v, int w), return st(c, id, v))
+EX(OI_ReadAxisStatus, (, unsigned short *p), *p = astat(c, id - 1))
+EX(OI_DriveAxisContinuous, (, int v), a->drive = v)
+EX(OI_WaitForAxisStopped, (), return waitm(c, 1 << (id - 1)))
+EX(OI_HaltAxis, (), a->drive = 0)
+EX(OI_StepAxisAbs, (, long long s, int w), return st(c, id, s * a->step))
+AXSG(EX, OI_SetAxisPitch, OI_GetAxisPitch, double, pitch)
+AXSG(EX, OI_SetAxisCruise, OI_GetAxisCruise, int, cruise)
+AXSG(EX, OI_SetAxisRamp, OI_GetAxisRamp, int, ramp)
+AXSG(AXF, OI_SetAxisStepSize, OI_GetAxisStepSize, double, step)
+AXSG(AXF, OI_SetAxisBacklash, OI_GetAxisBacklash, int, backlash)
+AXSG(AXF, OI_SetAxisType, OI_GetAxisType, int, type)
+AXSG(AXF, OI_SetAxisSense, OI_GetAxisSense, int, sense)
+AXSG(AXF, OI_SetAxisInitMethod, OI_GetAxisInitMethod, int, method)
+AXF(OI_GetAxisRange, (, double *lo, double *hi), *lo = a->lo; *hi = a->hi)
+AXF(OI_GetAxisTravel, (, double *lo, double *hi), *lo = a->lo; *hi = a->hi)
+AXF(OI_SetAxisTravel, (, double lo, double hi), return travel(a, lo, hi))
+AXF(OI_InitAxisByLimits, (, double *lo, double *hi), a->init = 1; *lo = a->lo; *hi = a->hi)
+AXF(OI_ReadAxisAtLimit, (, int *n, int *p), alarms(a, n, p))
+AXF(OI_ReadAxisMoving, (, int *p), *p = a->drive != 0)
+AXF(OI_SetAxisToDefaults, (), Axis d = defaxis(id - 1); memcpy(a, &d, offsetof(Axis, pos)))
+/* The ramp table: entry i of ramp entries climbs to the cruise speed. */
+AXF(OI_ReadAxisRampValue, (, unsigned short i, unsigned short *iv, unsigned short *ss), IDX(i, a->ramp);
+    int v = a->cruise * (i + 1) / a->ramp; *ss = v; *iv = v ? 60000 / v : 0)
+AXF(OI_GetAxisMaxMove, (, unsigned *p), *p = maxmove(a))
+AXF(OI_GetAxisStepsPerRev, (, unsigned *p), *p = (unsigned)lround(a->pitch * 1000 / a->step))
+AXF(OI_LookupAxisSpeed, (, int n, double *p), *p = speed(a, n))
+AXF(OI_MoveAxisAbs, (, long long s, int w), return mv(c, id, s * a->step))
+AXF(OI_ReadAxisAbs, (, int *p), *p = steps(a, a->pos))
+AXF(OI_GetAxisRangeAbs, (, int *lo, int *hi), *lo = steps(a, a->lo); *hi = steps(a, a->hi))
+/* Homing: the home switch lies a quarter of the travel in; its edges are 50 steps either side. */
+AXF(OI_InitAxisToHome, (), int r = mv(c, id, a->hsw); if (r) return r; a->home = 1)
+AXF(OI_ReadAxisHome, (, int *f, double *l, double *r), *f = a->home; *l = a->hsw - 50 * a->step;
+    *r = a->hsw + 50 * a->step)
+AXF(OI_GetAxisHomeInfo, (, double *p), *p = a->pitch * 1000)
+AXF(OI_ClearAxisHome, (), a->home = 0)
+/* Encoders: fitted on X, Y, Z and F, four counts a motor step. */
+AXF(OI_GetAxisEncoderFitted, (, int *p), *p = id <= 4)
+AXF(OI_GetAxisEncoderEnabled, (, int *e, int *ac), *e = a->encon; *ac = a->encac)
+AXF(OI_SetAxisEncoderEnabled, (, int e, int ac), a->encon = e; a->encac = ac)
+AXF(OI_GetAxisEncoderStepSize, (, double *p), *p = a->step / 4)
+API(OI_SetEncoderEnabledXY, (int ex, int tx, int ey, int ty), XA.encon = ex; XA.enctol = tx; YA.encon = ey;
+    YA.enctol = ty)
+API(OI_GetEncoderEnabledXY, (int *ex, int *tx, int *ey, int *ty), *ex = XA.encon; *tx = XA.enctol;
+    *ey = YA.encon; *ty = YA.enctol)
+API(OI_SetEncoderEnabledZ, (int e, int t), ZA.encon = e; ZA.enctol = t)
+API(OI_GetEncoderEnabledZ, (int *e, int *t), *e = ZA.encon; *t = ZA.enctol)
+API(OI_SetEncoderModule, (unsigned short pw, unsigned short c1, unsigned v1, unsigned short c2, unsigned v2,
+    unsigned short r, unsigned rv, unsigned short r2, unsigned rv2, unsigned short o),
+    unsigned short w[] = { pw, c1, c2, o }; unsigned v[] = { v1, v2, rv, rv2 };
+    memcpy(C->em, w, sizeof w); memcpy(C->ev, v, sizeof v))
+API(OI_ReadEncoderModule, (unsigned short *info, unsigned short *o, unsigned short *pw, unsigned *v1,
+    unsigned *v2, unsigned *rv, unsigned *rv2), *info = (C->em[1] != 0) | (C->em[2] != 0) << 1;
+    *o = C->em[3]; *pw = C->em[0]; *v1 = C->ev[0]; *v2 = C->ev[1]; *rv = C->ev[2]; *rv2 = C->ev[3])
+API(OI_ReadEncoderValues, (double *x, double *y, double *z, double *f), *x = XA.pos; *y = YA.pos;
+    *z = ZA.pos; *f = C->ax[3].pos)
+API(OI_SetEncoderClosedLoopResponseXYZ, (int x, int y, int z), XA.encresp = x; YA.encresp = y; ZA.encresp = z)
+API(OI_GetEncoderClosedLoopResponseXYZ, (int *x, int *y, int *z), *x = XA.encresp; *y = YA.encresp;
+    *z = ZA.encresp)
