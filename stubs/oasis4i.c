@@ -390,3 +390,112 @@ API(OI_ReadEncoderValues, (double *x, double *y, double *z, double *f), *x = XA.
 API(OI_SetEncoderClosedLoopResponseXYZ, (int x, int y, int z), XA.encresp = x; YA.encresp = y; ZA.encresp = z)
 API(OI_GetEncoderClosedLoopResponseXYZ, (int *x, int *y, int *z), *x = XA.encresp; *y = YA.encresp;
     *z = ZA.encresp)
+
+/* Step counts of X, Y, Z and F. */
+static void counts(unsigned *x, unsigned *y, unsigned *z, unsigned *f)
+{
+    *x = steps(&XA, XA.pos); *y = steps(&YA, YA.pos); *z = steps(&ZA, ZA.pos); *f = steps(&C->ax[3], C->ax[3].pos);
+}
+
+static double backlash(const Axis *a) { return a->backlash ? 10 * a->step : 0; }
+
+/* Axe XYZ, mouvements: the stand-in has no trigger input, so the triggered move goes at once. */
+API(OI_SetPositionXYZ, (double x, double y, double z), setp(&XA, x); setp(&YA, y); setp(&ZA, z))
+API(OI_MoveToXYZ, (double x, double y, double z, int w), double t[NAX] = { x, y, z }; return go(C, 7, t))
+API(OI_MoveToXYZ_Auto, (double x, double y, double z, int w), double t[NAX] = { x, y, z }; return go(C, 7, t))
+API(OI_MoveToXYZ_Triggered, (double x, double y, double z, int s, int p), double t[NAX] = { x, y, z };
+    return go(C, 7, t))
+API(OI_ReadXYZ, (double *x, double *y, double *z), *x = XA.pos; *y = YA.pos; *z = ZA.pos)
+API(OI_WaitForStoppedXYZ, (int x, int y, int z), return waitm(C, (x != 0) | (y != 0) << 1 | (z != 0) << 2))
+API(OI_DriveContinuousXYZ, (int x, int y, int z), XA.drive = x; YA.drive = y; ZA.drive = z)
+API(OI_ReadMaxMoveXYZ, (unsigned *xs, unsigned short *xd, unsigned *ys, unsigned short *yd, unsigned *zs,
+    unsigned short *zd), *xs = maxmove(&XA); *xd = XA.ramp; *ys = maxmove(&YA); *yd = YA.ramp;
+    *zs = maxmove(&ZA); *zd = ZA.ramp)
+AXF(OI_StepAxis_Abs, (, unsigned s, int w), return st(c, id, (int)s * a->step))
+API(OI_StepXYZF_Abs, (long long x, long long y, long long z, long long f, int w),
+    double d[NAX] = { x * XA.step, y * YA.step, z * ZA.step, f * C->ax[3].step }; return step(C, 15, d))
+API(OI_ReadXYZF_Abs, (unsigned *x, unsigned *y, unsigned *z, unsigned *f), counts(x, y, z, f))
+
+/* Axe XY */
+#define XYSG(S, G, T, f) API(S, (T x, T y), XA.f = x; YA.f = y) API(G, (T *x, T *y), *x = XA.f; *y = YA.f)
+XYSG(OI_SetPitchXY, OI_GetPitchXY, double, pitch)
+XYSG(OI_SetRampXY, OI_GetRampXY, int, ramp)
+XYSG(OI_SetCruiseXY, OI_GetCruiseXY, int, cruise)
+XYSG(OI_SetDriveSenseXY, OI_GetDriveSenseXY, int, sense)
+XYSG(OI_SetUserLimitGuardDistanceXY, OI_GetUserLimitGuardDistanceXY, double, guard)
+API(OI_InitializeXY, (void), XA.init = YA.init = 1)
+API(OI_SetPositionXY, (double x, double y), setp(&XA, x); setp(&YA, y))
+API(OI_SetOriginXY, (void), setp(&XA, 0); setp(&YA, 0))
+API(OI_ReadXY, (double *x, double *y), *x = XA.pos; *y = YA.pos)
+API(OI_MoveToXY, (double x, double y, int w), double t[NAX] = { x, y }; return go(C, 3, t))
+API(OI_StepXY, (double x, double y, int w), double d[NAX] = { x, y }; return step(C, 3, d))
+API(OI_StepX, (double x, int w), return st(C, 1, x))
+API(OI_StepY, (double y, int w), return st(C, 2, y))
+API(OI_ReadStatusXY, (unsigned short *x, unsigned short *y), *x = astat(C, 0); *y = astat(C, 1))
+API(OI_DriveContinuousXY, (int x, int y), XA.drive = x; YA.drive = y)
+API(OI_HaltXY, (void), halt(C, 3))
+API(OI_SetUserLimitsXY, (double x0, double x1, double y0, double y1), ulim(&XA, x0, x1); ulim(&YA, y0, y1))
+API(OI_GetUserLimitsXY, (double *x0, double *x1, double *y0, double *y1), *x0 = XA.ul; *x1 = XA.uh;
+    *y0 = YA.ul; *y1 = YA.uh)
+API(OI_SetUserLimitsEnabledXY, (int x0, int x1, int y0, int y1), XA.ulon = x0; XA.uhon = x1; YA.ulon = y0;
+    YA.uhon = y1)
+API(OI_GetUserLimitsEnabledXY, (int *x0, int *x1, int *y0, int *y1), *x0 = XA.ulon; *x1 = XA.uhon;
+    *y0 = YA.ulon; *y1 = YA.uhon)
+API(OI_DefineUserLimitsXY, (int ex0, double x0, int ex1, double x1, int ey0, double y0, int ey1, double y1),
+    XA.ul = x0; XA.uh = x1; YA.ul = y0; YA.uh = y1; XA.ulon = ex0; XA.uhon = ex1; YA.ulon = ey0; YA.uhon = ey1)
+API(OI_ClearUserLimitsXY, (void), XA.ulon = XA.uhon = YA.ulon = YA.uhon = 0)
+API(OI_ReadLimitAlarmsXY, (int *x0, int *x1, int *y0, int *y1), alarms(&XA, x0, x1); alarms(&YA, y0, y1))
+API(OI_GetSpeedXY, (double *x, double *y), *x = speed(&XA, XA.cruise); *y = speed(&YA, YA.cruise))
+API(OI_SelectSpeedXY, (double x, double y, int f), XA.cruise = pick(&XA, x); YA.cruise = pick(&YA, y))
+API(OI_LookupSpeedXY, (int cx, int cy, double *x, double *y), *x = speed(&XA, cx); *y = speed(&YA, cy))
+API(OI_GetFullTravelXY, (double *x0, double *x1, double *y0, double *y1, int *f), *x0 = XA.lo; *x1 = XA.hi;
+    *y0 = YA.lo; *y1 = YA.hi; *f = XA.init && YA.init)
+API(OI_DriveToLimitsXY, (int x, int y, int w), double t[NAX] = { lim(&XA, x), lim(&YA, y) }; return go(C, 3, t))
+API(OI_WaitForStoppedXY, (void), return waitm(C, 3))
+API(OI_MoveToXY_Abs, (long long x, long long y, int w), double t[NAX] = { x * XA.step, y * YA.step };
+    return go(C, 3, t))
+API(OI_ReadXY_Abs, (long long *x, long long *y), *x = steps(&XA, XA.pos); *y = steps(&YA, YA.pos))
+API(OI_GetBacklashXY, (double *x, double *y), *x = backlash(&XA); *y = backlash(&YA))
+
+/* The calls that Z, F, T and S share, on axis index I; then those of F, T and S, and of Z and F. */
+#define NAMED(L, I) \
+    API(OI_SetPosition##L, (double v), setp(&C->ax[I], v)) \
+    API(OI_SetOrigin##L, (void), setp(&C->ax[I], 0)) \
+    API(OI_Read##L, (double *p), *p = C->ax[I].pos) \
+    API(OI_MoveTo##L, (double v, int w), return mv(C, I + 1, v)) \
+    API(OI_Step##L, (double v, int w), return st(C, I + 1, v)) \
+    API(OI_ReadStatus##L, (unsigned short *p), *p = astat(C, I)) \
+    SG(OI_SetRamp##L, OI_GetRamp##L, int, ax[I].ramp) \
+    SG(OI_SetCruise##L, OI_GetCruise##L, int, ax[I].cruise) \
+    SG(OI_SetDriveSense##L, OI_GetDriveSense##L, int, ax[I].sense) \
+    SG(OI_SetPitch##L, OI_GetPitch##L, double, ax[I].pitch) \
+    API(OI_Halt##L, (void), halt(C, 1 << I)) \
+    API(OI_WaitForStopped##L, (void), return waitm(C, 1 << I)) \
+    API(OI_ReadRange##L, (double *lo, double *hi), *lo = C->ax[I].lo; *hi = C->ax[I].hi) \
+    API(OI_SetUserLimits##L, (double lo, double hi), ulim(&C->ax[I], lo, hi)) \
+    API(OI_GetUserLimits##L, (double *lo, double *hi), *lo = C->ax[I].ul; *hi = C->ax[I].uh) \
+    API(OI_ClearUserLimits##L, (void), C->ax[I].ulon = C->ax[I].uhon = 0) \
+    API(OI_ReadLimitAlarms##L, (int *n, int *p), alarms(&C->ax[I], n, p)) \
+    API(OI_GetSpeed##L, (double *p), *p = speed(&C->ax[I], C->ax[I].cruise)) \
+    API(OI_SelectSpeed##L, (double v, int f), C->ax[I].cruise = pick(&C->ax[I], v)) \
+    API(OI_LookupSpeed##L, (int n, double *p), *p = speed(&C->ax[I], n))
+#define NAMED_FTS(L, I) \
+    API(OI_Initialize##L, (void), C->ax[I].init = 1) \
+    API(OI_Initialize##L##Range, (double lo, double hi), return travel(&C->ax[I], lo, hi)) \
+    SG(OI_SetStepSize##L, OI_GetStepSize##L, double, ax[I].step) \
+    API(OI_ReadMaxMove##L, (unsigned *s, unsigned short *d), *s = maxmove(&C->ax[I]); *d = C->ax[I].ramp)
+#define NAMED_ZF(L, I) \
+    API(OI_DriveToLimit##L, (int n, int w), return mv(C, I + 1, lim(&C->ax[I], n))) \
+    API(OI_GetUserLimitsEnabled##L, (int *lo, int *hi), *lo = C->ax[I].ulon; *hi = C->ax[I].uhon) \
+    API(OI_DriveContinuous##L, (int v), C->ax[I].drive = v)
+
+/* Axe Z */
+NAMED(Z, 2)
+NAMED_ZF(Z, 2)
+API(OI_InitializeZ, (double above, double below), return travel(&ZA, ZA.pos - below, ZA.pos + above))
+API(OI_InitializeZLimits, (void), ZA.init = 1)
+API(OI_SetUserLimitsEnabledZ, (int lo, int hi), ZA.ulon = lo; ZA.uhon = hi)
+API(OI_SetFocusJoystick, (int l, int r), C->focjoy[0] = l; C->focjoy[1] = r)
+API(OI_ReadSyncZ, (unsigned short *f, double *z), *f = ++C->syncfield; *z = ZA.pos)
+API(OI_SetPortZ, (const char *s), snprintf(C->portz, sizeof C->portz, "%s", s))
+API(OI_GetPortZ, (char *s, int n), return put(s, n, C->portz))
