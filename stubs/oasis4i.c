@@ -499,3 +499,19 @@ API(OI_SetFocusJoystick, (int l, int r), C->focjoy[0] = l; C->focjoy[1] = r)
 API(OI_ReadSyncZ, (unsigned short *f, double *z), *f = ++C->syncfield; *z = ZA.pos)
 API(OI_SetPortZ, (const char *s), snprintf(C->portz, sizeof C->portz, "%s", s))
 API(OI_GetPortZ, (char *s, int n), return put(s, n, C->portz))
+
+/* Axe F, Axe T, Axe S */
+NAMED(F, 3) NAMED_FTS(F, 3) NAMED_ZF(F, 3)
+NAMED(T, 4) NAMED_FTS(T, 4)
+NAMED(S, 5) NAMED_FTS(S, 5)
+
+/* Conversions unites physiques, from each axis's own step size. */
+#define CONV(L, I) \
+    API(OI_MicronsToAbsolute##L, (double v, unsigned *p), *p = steps(&C->ax[I], v)) \
+    API(OI_MicronsToSteps##L, (double v, int *p), *p = steps(&C->ax[I], v)) \
+    API(OI_AbsoluteToMicrons##L, (unsigned v, double *p), *p = (int)v * C->ax[I].step) \
+    API(OI_StepsToMicrons##L, (long long v, double *p), *p = v * C->ax[I].step)
+CONV(X, 0) CONV(Y, 1) CONV(Z, 2) CONV(F, 3)
+API(OI_ReadCounters, (unsigned *x, unsigned *y, unsigned *z, unsigned *f), counts(x, y, z, f))
+API(OI_ReadCountersEx, (unsigned *d, unsigned *e), *d = C->dsp; *e = C->enc)
+API(OI_SetCountersEx, (unsigned *d, unsigned *e), C->dsp = *d; C->enc = *e)
