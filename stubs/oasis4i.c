@@ -515,3 +515,81 @@ CONV(X, 0) CONV(Y, 1) CONV(Z, 2) CONV(F, 3)
 API(OI_ReadCounters, (unsigned *x, unsigned *y, unsigned *z, unsigned *f), counts(x, y, z, f))
 API(OI_ReadCountersEx, (unsigned *d, unsigned *e), *d = C->dsp; *e = C->enc)
 API(OI_SetCountersEx, (unsigned *d, unsigned *e), C->dsp = *d; C->enc = *e)
+
+/* Piezzo: its position runs over 0 to the range from its travel start; the origin shifts what is read. */
+static int piezook(const Card *c, double z) { return z + c->porg >= 0 && z + c->porg <= c->prange; }
+#define DACCH(n) IDX((n) - 1, 4)
+API(OI_IsPiezoFitted, (int *p), *p = 1)
+API(OI_SetPiezoZ, (double z), if (!piezook(C, z)) return fail(E_LIMIT); C->pz = z + C->porg)
+API(OI_ReadPiezoZ, (double *p), *p = C->pz - C->porg)
+API(OI_SetPiezoOrigin, (void), C->porg = C->pz)
+API(OI_SetPiezoRange, (double r), if (r < C->pz) return fail(E_LIMIT); C->prange = r)
+API(OI_GetPiezoRange, (double *p), *p = C->prange)
+API(OI_GetPiezoLimits, (double *lo, double *hi), *lo = -C->porg; *hi = C->prange - C->porg)
+SG(OI_SetPiezoOriginDac, OI_GetPeizoOriginDac, int, porgdac)
+SG2(OI_SetPiezoVoltageRange, OI_GetPiezoVoltageRange, double, pvolt)
+API(OI_InitPiezo, (int b), C->pz = C->porg = 0)
+SG(OI_SetPiezoDirection, OI_GetPiezoDirection, int, pdir)
+API(OI_SweepPiezo, (unsigned short m, unsigned short d, double s, double f, unsigned short n),
+    if (!piezook(C, s) || !piezook(C, f)) return fail(E_LIMIT); C->pz = f + C->porg)
+API(OI_SelectActiveFocusDevice, (int n), IDX(n, 2); C->focdev = n)
+API(OI_GetActiveFocusDevice, (int *p), *p = C->focdev)
+SG(OI_SetFocusReadMode, OI_GetFocusReadMode, int, focread)
+SG3(OI_SetPiezoADCSettings, OI_GetPiezoADCSettings, unsigned short, padc)
+API(OI_SetPiezoDacChannel, (int n), DACCH(n); C->pdac = n)
+API(OI_GetPiezoDacChannel, (int *p), *p = C->pdac)
+
+/* Dacs and General Former signal triggering: the ADC is wired to the first DAC. */
+API(OI_SetDAC, (unsigned short l1, unsigned short v1, unsigned short l2, unsigned short v2, unsigned short l3,
+    unsigned short v3, unsigned short l4, unsigned short v4), unsigned short l[] = { l1, l2, l3, l4 },
+    v[] = { v1, v2, v3, v4 }; for (int i = 0; i < 4; i++) if (l[i]) C->dac[i] = v[i])
+API(OI_ReadDAC, (unsigned short *p), *p = C->dac[0])
+API(OI_ReadADCValues, (unsigned short *p), *p = C->dac[0])
+API(OI_SweepDAC, (unsigned short ch, unsigned short m, unsigned short d, unsigned short s, unsigned short f,
+    unsigned short n), DACCH(ch); C->dac[ch - 1] = f)
+/* sweep: enabled, slices, channel, trigger signal, trigger delay, timer */
+API(OI_SetDACSweep, (unsigned short sl, unsigned short ch, int inc, unsigned short tr, unsigned short dl,
+    unsigned short tm), DACCH(ch); unsigned short w[] = { C->sweep[0], sl, ch, tr, dl, tm };
+    memcpy(C->sweep, w, sizeof w); C->incdec = inc)
+API(OI_GetDACSweep, (unsigned short *en, unsigned short *sl, unsigned short *ch, int *inc, unsigned short *tr,
+    unsigned short *dl, unsigned short *dc, unsigned short *tm), const unsigned short *w = C->sweep;
+    *en = w[0]; *sl = w[1]; *ch = w[2]; *inc = C->incdec; *tr = w[3]; *dl = *dc = w[4]; *tm = w[5])
+API(OI_StartDACSweep, (int b), C->sweep[0] = b != 0)
+
+/* Predictive functions: the map is the plane through the point (x1, y1, z1) whose normal is (a, b, c). */
+static double predict(const Card *c, double x, double y)
+{
+    const double *m = c->pm;
+    return m[2] - (m[3] * (x - m[0]) + m[4] * (y - m[1])) / m[5] + c->poff;
+}
+
+static void anchor(Card *c, double x, double y, double z) { c->pm[0] = x; c->pm[1] = y; c->pm[2] = z; c->pvalid = 1; }
+
+static const char *pmname[] = { "Plane through one point", "Plane through several points" };
+API(OI_SetPredictiveZ, (double *x, double *y, double *z), anchor(C, *x, *y, *z))
+API(OI_GetPredictiveZ, (double x, double y, double *z, int *s), *z = predict(C, x, y); *s = C->pvalid)
+SG(OI_SetPredictiveFlag, OI_GetPredictiveFlag, int, pflag)
+API(OI_SetAutoPredictiveZ, (int b), C->pauto = b)
+API(OI_GetAutoPredictiveZ, (int *e, int *v, double *z), *e = C->pauto; *v = C->pvalid;
+    *z = predict(C, XA.pos, YA.pos))
+API(OI_SetAutoPredictiveZParams, (double x, double y, double z, double a, double b, double c),
+    if (c == 0) return fail(E_ARG); double m[] = { x, y, z, a, b, c }; memcpy(C->pm, m, sizeof m); C->pvalid = 1)
+API(OI_GetAutoPredictiveZParams, (int *e, int *v, double *x, double *y, double *z, double *a, double *b,
+    double *c), const double *m = C->pm; *e = C->pauto; *v = C->pvalid; *x = m[0]; *y = m[1]; *z = m[2];
+    *a = m[3]; *b = m[4]; *c = m[5])
+API(OI_InvalidatePredictiveZ, (void), C->pvalid = 0)
+API(OI_UpdatePredictiveZ, (int o), anchor(C, XA.pos, YA.pos, ZA.pos))
+SG(OI_SetPredictiveZOffset, OI_GetPredictiveZOffset, double, poff)
+API(OI_SetMultiPredictiveZ, (int m, int n, double *x, double *y, double *z), IDX(m - 1, 2); if (n < 1)
+    return fail(E_ARG); C->pmethod = m; C->ppoints = n; anchor(C, *x, *y, *z))
+API(OI_GetMultiPredictiveZ, (int *m, int *n, double *x, double *y, double *z), *m = C->pmethod;
+    *n = C->ppoints; *x = C->pm[0]; *y = C->pm[1]; *z = C->pm[2])
+/* Two domains halve the XY travel along its diagonal; the first is the triangle a, b, c. */
+API(OI_GetPredictiveZDomains, (int *n, double *ax, double *ay, double *bx, double *by, double *cx, double *cy),
+    *n = 2; *ax = XA.lo; *ay = YA.lo; *bx = XA.hi; *by = YA.lo; *cx = XA.lo; *cy = YA.hi)
+API(OI_GetCoincDomain, (double x, double y, int *p), double u = (x - XA.lo) / (XA.hi - XA.lo),
+    v = (y - YA.lo) / (YA.hi - YA.lo); if (!(u >= 0 && u <= 1 && v >= 0 && v <= 1)) return fail(E_LIMIT);
+    *p = u + v > 1)
+API(OI_GetPredictiveZMethodCount, (int *p), *p = 2)
+API(OI_GetPredictiveZMethodInfo, (int i, int *id, char *s, int n), IDX(i, 2); *id = i + 1;
+    return put(s, n, pmname[i]))

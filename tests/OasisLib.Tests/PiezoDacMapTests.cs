@@ -1,0 +1,80 @@
+using Xunit;
+using static OasisLib.Oasis;
+
+namespace OasisLib.Tests;
+
+public class PiezoDacMapTests : DriverTest
+{
+    [Fact]
+    public void PiezoMovesWithinItsRangeAndKeepsItsSettings()
+    {
+        Same(1, 0, OI_IsPiezoFitted(out int fitted), fitted);
+        Same(40.0, OI_SetPiezoZ(40), OI_ReadPiezoZ(out double z), z);
+        Ok(OI_SetPiezoOrigin());
+        Same((-40.0, 10.0), OI_SetPiezoRange(50), OI_GetPiezoLimits(out double lo, out double hi), (lo, hi));
+        Same(50.0, 0, OI_GetPiezoRange(out double range), range);
+        Same(1000, OI_SetPiezoOriginDac(1000), OI_GetPeizoOriginDac(out int value), value);
+        Same((-5.0, 5.0), OI_SetPiezoVoltageRange(-5, 5), OI_GetPiezoVoltageRange(out lo, out hi), (lo, hi));
+        Same(1, OI_SetPiezoDirection(1), OI_GetPiezoDirection(out value), value);
+        Same(-10.0, OI_SweepPiezo(0, 0, -40, -10, 5), OI_ReadPiezoZ(out z), z);
+        Same(0.0, OI_InitPiezo(0), OI_ReadPiezoZ(out z), z);
+        Same(1, OI_SelectActiveFocusDevice(1), OI_GetActiveFocusDevice(out value), value);
+        Same(2, OI_SetFocusReadMode(2), OI_GetFocusReadMode(out value), value);
+        Same("1 2 3", OI_SetPiezoADCSettings(1, 2, 3), OI_GetPiezoADCSettings(out ushort a, out ushort b, out ushort c), $"{a} {b} {c}");
+        Same(3, OI_SetPiezoDacChannel(3), OI_GetPiezoDacChannel(out value), value);
+    }
+
+    [Fact]
+    public void PiezoPositionOutsideItsRangeFails()
+    {
+        Assert.Equal(OutsideLimits, OI_SetPiezoZ(101));
+        Assert.Equal(OutsideLimits, OI_SweepPiezo(0, 0, -1, 5, 2));
+        Same(0.0, 0, OI_ReadPiezoZ(out double z), z);
+    }
+
+    [Fact]
+    public void DacsLoadTheFlaggedValuesAndSweep()
+    {
+        Ok(OI_SetDAC(1, 500, 0, 0, 0, 0, 0, 0));
+        Same(500, OI_SetDAC(0, 9, 1, 7, 0, 0, 0, 0), OI_ReadDAC(out ushort dac), dac);
+        Same(500, 0, OI_ReadADCValues(out ushort adc), adc);
+        Same(900, OI_SweepDAC(1, 0, 0, 100, 900, 8), OI_ReadADCValues(out adc), adc);
+        Ok(OI_SetDACSweep(4, 2, -3, 1, 20, 50));
+        Ok(OI_StartDACSweep(1));
+        Ok(OI_GetDACSweep(out ushort on, out ushort slices, out ushort channel, out int step, out ushort trigger, out ushort delay, out ushort copy, out ushort timer));
+        Assert.Equal("1 4 2 -3 1 20 20 50", $"{on} {slices} {channel} {step} {trigger} {delay} {copy} {timer}");
+    }
+
+    [Fact]
+    public void PredictiveMapPredictsFromItsPointAndPlane()
+    {
+        Ok(OI_SetAutoPredictiveZParams(0, 0, 10, 1, 0, -10));
+        Same(2.0, OI_SetPredictiveZOffset(2), OI_GetPredictiveZOffset(out double offset), offset);
+        Same((22.0, 1), 0, OI_GetPredictiveZ(100, 50, out double z, out int status), (z, status));
+        Ok(OI_SetAutoPredictiveZ(1));
+        Same((1, 1, 32.0), OI_MoveToXY(200, 0, 1), OI_GetAutoPredictiveZ(out int on, out int valid, out z), (on, valid, z));
+        Ok(OI_GetAutoPredictiveZParams(out on, out valid, out double x, out _, out z, out double a, out _, out double c));
+        Assert.Equal((0.0, 10.0, 1.0, -10.0), (x, z, a, c));
+        double px = 100, py = 0, pz = 5;
+        Same((8.0, 1), OI_SetPredictiveZ(out px, out py, out pz), OI_GetPredictiveZ(110, 0, out z, out status), (z, status));
+        Same(1, OI_SetPredictiveFlag(1), OI_GetPredictiveFlag(out int flag), flag);
+        (px, pz) = (1, 3);
+        Same((2, 4, 1.0, 3.0), OI_SetMultiPredictiveZ(2, 4, out px, out py, out pz), OI_GetMultiPredictiveZ(out int method, out int points, out x, out _, out z), (method, points, x, z));
+        Ok(OI_MoveToXYZ(7, 8, 9, 1));
+        Same((11.0, 1), OI_UpdatePredictiveZ(0), OI_GetPredictiveZ(7, 8, out z, out status), (z, status));
+        Same((2, -5e4, -37500.0), 0, OI_GetPredictiveZDomains(out int domains, out x, out double y, out _, out _, out _, out _), (domains, x, y));
+        Same(1, 0, OI_GetCoincDomain(40000, 30000, out int domain), domain);
+        Same(2, 0, OI_GetPredictiveZMethodCount(out int count), count);
+        int id = 0;
+        Assert.NotEmpty(Text((s, n) => OI_GetPredictiveZMethodInfo(1, out id, s, n)));
+        Assert.Equal(2, id);
+    }
+
+    [Fact]
+    public void InvalidatedMapReportsAnInvalidStatus()
+    {
+        double x = 0, y = 0, z = 1;
+        Ok(OI_SetPredictiveZ(out x, out y, out z));
+        Same(0, OI_InvalidatePredictiveZ(), OI_GetPredictiveZ(0, 0, out _, out int status), status);
+    }
+}
