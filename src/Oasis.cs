@@ -1373,12 +1373,8 @@ namespace OasisLib
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetShutterPosition(int nShutter, double dPercentOpen);
 
-        /// <summary>
-        /// dPercentOpen is passed by value, so no result comes back through it. Use
-        /// OI_GetShutterOpenPercent to read a percentage.
-        /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_GetShutterPosition(int nShutter, double dPercentOpen);
+        public static extern int OI_GetShutterPosition(int nShutter, out double pdPercentOpen);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetShutterOpenPercent(int nShutter, double dPercentOpen);

@@ -593,3 +593,59 @@ API(OI_GetCoincDomain, (double x, double y, int *p), double u = (x - XA.lo) / (X
 API(OI_GetPredictiveZMethodCount, (int *p), *p = 2)
 API(OI_GetPredictiveZMethodInfo, (int i, int *id, char *s, int n), IDX(i, 2); *id = i + 1;
     return put(s, n, pmname[i]))
+
+/* Filter Changer motorises: the calls without nChanger act on the selected changer; positions from 1. */
+#define FC (&C->fc[C->selfc])
+#define FPOS(k) IDX((k) - 1, FC->n)
+#define FCSG(S, G, f) ISG(S, G, int, C->fc[k].f, 0, NFC)
+API(OI_SetFilterCount, (int n), IDX(n - 1, NFIL); FC->n = n; if (FC->pos > n) FC->pos = n)
+API(OI_GetFilterCount, (int *p), *p = FC->n)
+API(OI_DeleteFilter, (int k), FPOS(k); Filt *f = FC; int m = f->n - k;
+    memmove(f->name[k - 1], f->name[k], m * sizeof f->name[0]); memmove(f->desc[k - 1], f->desc[k], m * sizeof f->desc[0]);
+    memmove(&f->off[k - 1], &f->off[k], m * sizeof f->off[0]); f->n--; if (f->pos > f->n) f->pos = f->n)
+API(OI_MoveToFilter, (int k, int w), FPOS(k); FC->pos = k)
+API(OI_GetFilterPosition, (int *p), *p = FC->pos)
+API(OI_SetFilterLocation, (int k), FPOS(k); FC->pos = k)
+API(OI_WaitForStoppedFilter, (void), )
+API(OI_InitFilterChanger, (int m, double u), FC->method = m; FC->upr = u; FC->pos = 1; FC->home = 1)
+SG(OI_SetFilterHomeOffset, OI_GetFilterHomeOffset, double, fc[C->selfc].hoff)
+SSG(OI_SetFilterName, OI_GetFilterName, FPOS(k), FC->name[k - 1])
+SSG(OI_SetFilterDescription, OI_GetFilterDescription, FPOS(k), FC->desc[k - 1])
+ISG(OI_SetFilterOffset, OI_GetFilterOffset, double, FC->off[k - 1], 1, FC->n)
+/* The home switch sits at the home offset, a hundredth of a revolution wide. */
+API(OI_ReadFilterHomeInfo, (int *f, double *l, double *r), *f = FC->home; *l = FC->hoff - FC->upr / 200;
+    *r = FC->hoff + FC->upr / 200)
+API(OI_ClearFilterHomeInfo, (void), FC->home = 0)
+API(OI_ReadFilterChangerInfo, (double *u, double *s), *u = FC->upr; *s = FC->upr / FC->n)
+API(OI_SelectFilterChanger, (int k), IDX(k, NFC); C->selfc = k)
+API(OI_GetFilterChanger, (int *p), *p = C->selfc)
+API(OI_GetFilterChangerCount, (int *p), *p = NFC)
+API(OI_GetFilterChangerInfo, (int k, int *n, int *id), IDX(k, NFC); *n = C->fc[k].card; *id = C->fc[k].axis)
+API(OI_SetFilterChangerInfo, (int k, int n, int id), IDX(k, NFC); IDX(n, NCARD); IDX(id, NAX + 1);
+    C->fc[k].card = n; C->fc[k].axis = id)
+/* A changer is detected once it has an axis. */
+API(OI_IsFilterChangerDetected, (int k, int *p), IDX(k, NFC); *p = C->fc[k].axis != 0)
+FCSG(OI_SetFilterChangerConfig, OI_GetFilterChangerConfig, conf)
+FCSG(OI_SetFilterChangerCruise, OI_GetFilterChangerCruise, cruise)
+FCSG(OI_SetFilterChangerRamp, OI_GetFilterChangerRamp, ramp)
+
+/* Shutters: each keeps its percent open; open is 100, closed 0. lpbShutters of OI_SetShutterEx is the
+ * mask of the shutters to set, lpwValues their states, a bit a shutter. */
+static void shutters(Card *c, int states, int mask)
+{
+    for (int i = 0; i < NSH; i++) if (mask >> i & 1) c->shut[i] = (states >> i & 1) * 100.0;
+}
+#define PERCENT(S, G) API(S, (int k, double v), IDX(k, NSH); PCT(v); C->shut[k] = v) \
+    API(G, (int k, double *p), IDX(k, NSH); *p = C->shut[k])
+API(OI_SetShutter, (int v, int k), IDX(k, NSH); IDX(v, 2); C->shut[k] = v * 100.0)
+API(OI_GetShutter, (int *p, int k), IDX(k, NSH); *p = C->shut[k] > 0)
+API(OI_SetShutterMulti, (int s, int m), shutters(C, s, m))
+API(OI_GetShutterMulti, (int *p), *p = 0; for (int i = 0; i < NSH; i++) *p |= (C->shut[i] > 0) << i)
+API(OI_SetShutterEx, (int *m, unsigned short *s), shutters(C, *s, *m))
+ISG(OI_SetShutterPolarity, OI_GetShutterPolarity, int, C->spol[k], 0, NSH)
+API(OI_IsShutterMoving, (int k, int *p), IDX(k, NSH); *p = 0)
+API(OI_WaitForShutter, (int k), IDX(k, NSH))
+PERCENT(OI_SetShutterPosition, OI_GetShutterPosition)
+PERCENT(OI_SetShutterOpenPercent, OI_GetShutterOpenPercent)
+API(OI_InitShutter, (int k), IDX(k, NSH); C->shut[k] = 0)
+API(OI_SetShutterAxis, (int k, int id), IDX(k, NSH); if (!axp(C, id)) return fail(E_ARG); C->sax[k] = id)
