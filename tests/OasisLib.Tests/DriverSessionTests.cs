@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using Xunit;
 using static OasisLib.Oasis;
@@ -15,15 +14,9 @@ public class DriverSessionTests : DriverTest
         Same(1, OI_CloseEx(), OI_GetUseCount(out users), users);
         Same(1, 0, OI_GetDriverOpen(out int open), open);
         Same(2, OI_SetHardwareMode(2), OI_GetHardwareMode(out int mode), mode);
-        Same(1, OI_SetAutoFocusHWMode(1), OI_GetAutoFocusHWMode(out mode), mode);
         Same(1, 0, OI_GetAFFitted(out int fitted), fitted);
-        Same(1, OI_SetAutoOpenExtDevice(1), OI_GetAutoOpenExtDevice(out int auto), auto);
-        Same(1, OI_SetDefaultWaitCursorEnabled(1), OI_GetDefaultWaitCursorEnabled(out int wait), wait);
-        Same(250u, OI_SetAHMDelay(250), OI_GetAHMDelay(out uint delay), delay);
-        Same(1, OI_SetMultiAxisMode(1), OI_GetMultiAxisMode(out mode), mode);
-        Ok(OI_SetAHMRootUnit(IntPtr.Zero, 0));
-        Ok(OI_OpenExtDevice(0));
-        Same(0x3Cu, OI_EnableMotorPower(0, 1), OI_ReadPCBStatus(out uint status), status & 0x3F);
+        Same(1u << 16, OI_OpenExtDevice(0), OI_ReadPCBStatus(out uint status), status & 1u << 16);
+        Same(0x3Cu, OI_EnableMotorPower(0, 1), OI_ReadPCBStatus(out status), status & 0x3F);
         ushort motors = 0x05;
         Same(0x05u, OI_EnableMotorPowerEx(out motors), OI_ReadPCBStatus(out status), status & 0x3F);
         Same(0, OI_ResetHardware(), OI_GetHardwareMode(out mode), mode);

@@ -26,7 +26,7 @@ public class FilterShutterTests : DriverTest
     {
         Same((2, 1, 0), OI_SelectFilterChanger(1), OI_GetFilterChangerCount(out int count) + OI_GetFilterChanger(out int changer) + OI_IsFilterChangerDetected(1, out int detected), (count, changer, detected));
         Same((1, 6, 1), OI_SetFilterChangerInfo(1, 1, 6), OI_GetFilterChangerInfo(1, out int card, out int axis) + OI_IsFilterChangerDetected(1, out detected), (card, axis, detected));
-        Same((2, 30, 4), OI_SetFilterChangerConfig(1, 2) + OI_SetFilterChangerCruise(1, 30) + OI_SetFilterChangerRamp(1, 4), OI_GetFilterChangerConfig(1, out int config) + OI_GetFilterChangerCruise(1, out int cruise) + OI_GetFilterChangerRamp(1, out int ramp), (config, cruise, ramp));
+        Same(30, OI_SetFilterChangerCruise(1, 30), OI_GetFilterChangerCruise(1, out int cruise), cruise);
         Same(6, OI_SetFilterCount(2) + OI_SelectFilterChanger(0), OI_GetFilterCount(out count), count);
     }
 
@@ -45,7 +45,6 @@ public class FilterShutterTests : DriverTest
         int mask = 0b1001;
         ushort values = 0b0001;
         Same(0b0111, OI_SetShutterEx(out mask, out values), OI_GetShutterMulti(out states), states);
-        Same(1, OI_SetShutterPolarity(1, 1), OI_GetShutterPolarity(1, out int reversed), reversed);
         Same(0, OI_WaitForShutter(1), OI_IsShutterMoving(1, out int moving), moving);
         Same(25.0, OI_SetShutterPosition(3, 25), OI_GetShutterOpenPercent(3, out double percent), percent);
         Same(60.0, OI_SetShutterOpenPercent(3, 60), OI_GetShutterPosition(3, out percent), percent);

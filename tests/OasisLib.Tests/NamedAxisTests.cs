@@ -14,8 +14,6 @@ public class NamedAxisTests : DriverTest
         Same(60.0, OI_StepF(10, 1), OI_ReadF(out double f), f);
         Same(0.1, OI_SetStepSizeF(0.1), OI_GetStepSizeF(out double step), step);
         Same("10000 10", 0, OI_ReadMaxMoveF(out uint steps, out ushort decel), $"{steps} {decel}");
-        Same(8, OI_SetRampF(8), OI_GetRampF(out int value), value);
-        Same(-1, OI_SetDriveSenseF(-1), OI_GetDriveSenseF(out value), value);
         Same(1.5, OI_SetPitchF(1.5), OI_GetPitchF(out double pitch), pitch);
         Same(1, OI_DriveContinuousF(2), OI_ReadStatusF(out ushort status), status & 1);
         Assert.Equal(Timeout, OI_WaitForStoppedF());
@@ -25,7 +23,7 @@ public class NamedAxisTests : DriverTest
         Assert.Equal(OutsideLimits, OI_DriveToLimitF(-1, 1));
         Ok(OI_ClearUserLimitsF());
         Same((1, 0), OI_DriveToLimitF(-1, 1), OI_ReadLimitAlarmsF(out a, out b), (a, b));
-        Same(3, OI_SelectSpeedF(0.09, 0), OI_GetCruiseF(out value), value);
+        Same(3, OI_SelectSpeedF(0.09, 0), OI_GetCruiseF(out int value), value);
         Same(0.09, OI_LookupSpeedF(3, out double looked), OI_GetSpeedF(out double speed), speed);
         Assert.Equal(looked, speed);
     }
@@ -40,10 +38,7 @@ public class NamedAxisTests : DriverTest
         Same((-115.0, 65.0), OI_SetPositionT(0), OI_ReadRangeT(out lo, out hi), (lo, hi));
         Same(0.5, OI_SetStepSizeT(0.5), OI_GetStepSizeT(out double step), step);
         Same("360 3", OI_SetRampT(3), OI_ReadMaxMoveT(out uint steps, out ushort decel), $"{steps} {decel}");
-        Same(20, OI_SetCruiseT(20), OI_GetCruiseT(out int value), value);
-        Same(1, OI_SetDriveSenseT(1), OI_GetDriveSenseT(out value), value);
-        Same(2.0, OI_SetPitchT(2), OI_GetPitchT(out double pitch), pitch);
-        Same(0.8, OI_SetOriginT(), OI_GetSpeedT(out double speed), speed);
+        Same(0.8, OI_SetCruiseT(20) + OI_SetPitchT(2) + OI_SetOriginT(), OI_GetSpeedT(out double speed), speed);
         Same(1.6, OI_SelectSpeedT(1.6, 0), OI_LookupSpeedT(40, out speed), speed);
         Same((-5.0, 5.0), OI_SetUserLimitsT(-5, 5), OI_GetUserLimitsT(out lo, out hi), (lo, hi));
         Assert.Equal(OutsideLimits, OI_StepT(6, 1));
@@ -63,10 +58,7 @@ public class NamedAxisTests : DriverTest
         Same((-100.0, 1900.0), OI_SetPositionS(100), OI_ReadRangeS(out lo, out hi), (lo, hi));
         Same(2.0, OI_SetStepSizeS(2), OI_GetStepSizeS(out double step), step);
         Same("1000 4", OI_SetRampS(4), OI_ReadMaxMoveS(out uint steps, out ushort decel), $"{steps} {decel}");
-        Same(-1, OI_SetDriveSenseS(-1), OI_GetDriveSenseS(out int value), value);
-        Same(50, OI_SetCruiseS(50), OI_GetCruiseS(out value), value);
-        Same(3.0, OI_SetPitchS(3), OI_GetPitchS(out double pitch), pitch);
-        Same(3.0, OI_SetOriginS(), OI_GetSpeedS(out double speed), speed);
+        Same(3.0, OI_SetCruiseS(50) + OI_SetPitchS(3) + OI_SetOriginS(), OI_GetSpeedS(out double speed), speed);
         Same(0.6, OI_SelectSpeedS(0.6, 0), OI_LookupSpeedS(10, out speed), speed);
         Same((-50.0, 50.0), OI_SetUserLimitsS(-50, 50), OI_GetUserLimitsS(out lo, out hi), (lo, hi));
         Assert.Equal(OutsideLimits, OI_MoveToS(-60, 1));

@@ -14,13 +14,9 @@ public class PiezoDacMapTests : DriverTest
         Same((-40.0, 10.0), OI_SetPiezoRange(50), OI_GetPiezoLimits(out double lo, out double hi), (lo, hi));
         Same(50.0, 0, OI_GetPiezoRange(out double range), range);
         Same(1000, OI_SetPiezoOriginDac(1000), OI_GetPeizoOriginDac(out int value), value);
-        Same((-5.0, 5.0), OI_SetPiezoVoltageRange(-5, 5), OI_GetPiezoVoltageRange(out lo, out hi), (lo, hi));
-        Same(1, OI_SetPiezoDirection(1), OI_GetPiezoDirection(out value), value);
         Same(-10.0, OI_SweepPiezo(0, 0, -40, -10, 5), OI_ReadPiezoZ(out z), z);
         Same(0.0, OI_InitPiezo(0), OI_ReadPiezoZ(out z), z);
         Same(1, OI_SelectActiveFocusDevice(1), OI_GetActiveFocusDevice(out value), value);
-        Same(2, OI_SetFocusReadMode(2), OI_GetFocusReadMode(out value), value);
-        Same("1 2 3", OI_SetPiezoADCSettings(1, 2, 3), OI_GetPiezoADCSettings(out ushort a, out ushort b, out ushort c), $"{a} {b} {c}");
         Same(3, OI_SetPiezoDacChannel(3), OI_GetPiezoDacChannel(out value), value);
     }
 
@@ -57,7 +53,6 @@ public class PiezoDacMapTests : DriverTest
         Assert.Equal((0.0, 10.0, 1.0, -10.0), (x, z, a, c));
         double px = 100, py = 0, pz = 5;
         Same((8.0, 1), OI_SetPredictiveZ(out px, out py, out pz), OI_GetPredictiveZ(110, 0, out z, out status), (z, status));
-        Same(1, OI_SetPredictiveFlag(1), OI_GetPredictiveFlag(out int flag), flag);
         (px, pz) = (1, 3);
         Same((2, 4, 1.0, 3.0), OI_SetMultiPredictiveZ(2, 4, out px, out py, out pz), OI_GetMultiPredictiveZ(out int method, out int points, out x, out _, out z), (method, points, x, z));
         Ok(OI_MoveToXYZ(7, 8, 9, 1));

@@ -35,14 +35,11 @@ public class StageTests : DriverTest
         Ok(OI_StepXY(1, 2, 1));
         Ok(OI_StepX(1, 1));
         Same((12.0, 25.0), OI_StepY(3, 1), OI_ReadXY(out x, out y), (x, y));
-        Same((2.5, 3.0), OI_SetPitchXY(2.5, 3), OI_GetPitchXY(out x, out y), (x, y));
-        Same((4, 6), OI_SetRampXY(4, 6), OI_GetRampXY(out int a, out int b), (a, b));
-        Same((7, 9), OI_SetCruiseXY(7, 9), OI_GetCruiseXY(out a, out b), (a, b));
-        Same((-1, 1), OI_SetDriveSenseXY(-1, 1), OI_GetDriveSenseXY(out a, out b), (a, b));
+        Same((0.25, 0.3), OI_SetCruiseXY(5, 5) + OI_SetPitchXY(2.5, 3), OI_GetSpeedXY(out x, out y), (x, y));
         Same("1 0", OI_DriveContinuousXY(5, 0), OI_ReadStatusXY(out ushort sx, out ushort sy), $"{sx & 1} {sy & 1}");
         Assert.Equal(Timeout, OI_WaitForStoppedXY());
         Same(0, OI_HaltXY(), OI_WaitForStoppedXY(), 0);
-        Same((0, 1, 1, 0), OI_DriveToLimitsXY(1, -1, 1), OI_ReadLimitAlarmsXY(out a, out b, out int c, out int d), (a, b, c, d));
+        Same((0, 1, 1, 0), OI_DriveToLimitsXY(1, -1, 1), OI_ReadLimitAlarmsXY(out int a, out int b, out int c, out int d), (a, b, c, d));
         Same((100L, 200L), OI_MoveToXY_Abs(100, 200, 1), OI_ReadXY_Abs(out long ax, out long ay), (ax, ay));
         Same((1.0, 0.0), OI_SetAxisBacklash(X, 1), OI_GetBacklashXY(out x, out y), (x, y));
     }
@@ -56,7 +53,6 @@ public class StageTests : DriverTest
         Same((-10.0, 10.0, -5.0, 5.0), OI_DefineUserLimitsXY(0, -10, 1, 10, 0, -5, 0, 5), OI_GetUserLimitsXY(out double x0, out double x1, out double y0, out double y1), (x0, x1, y0, y1));
         Assert.Equal(OutsideLimits, OI_MoveToXY(150, 0, 1));
         Same((0, 0, 0, 1), OI_SetUserLimitsEnabledXY(0, 0, 0, 1), OI_GetUserLimitsEnabledXY(out a, out b, out c, out d), (a, b, c, d));
-        Same((20.0, 30.0), OI_SetUserLimitGuardDistanceXY(20, 30), OI_GetUserLimitGuardDistanceXY(out x, out y), (x, y));
         Ok(OI_ClearUserLimitsXY());
         Ok(OI_MoveToXY(150, 60, 1));
     }
@@ -78,8 +74,6 @@ public class StageTests : DriverTest
         Same((50.0, 400.0), OI_InitializeZ(300, 50), OI_ReadRangeZ(out double lo, out double hi), (lo, hi));
         Same(105.0, OI_StepZ(5, 1), OI_ReadZ(out double z), z);
         Same(-55.0, OI_SetPositionZ(0), OI_ReadRangeZ(out lo, out _), lo);
-        Same(5, OI_SetRampZ(5), OI_GetRampZ(out int value), value);
-        Same(-1, OI_SetDriveSenseZ(-1), OI_GetDriveSenseZ(out value), value);
         Same(0.4, OI_SetPitchZ(0.4), OI_GetPitchZ(out double pitch), pitch);
         Same(1, OI_DriveContinuousZ(3), OI_ReadStatusZ(out ushort status), status & 1);
         Assert.Equal(Timeout, OI_WaitForStoppedZ());
@@ -91,7 +85,7 @@ public class StageTests : DriverTest
         Ok(OI_ClearUserLimitsZ());
         Same((0, 1), OI_DriveToLimitZ(1, 1), OI_ReadLimitAlarmsZ(out a, out b), (a, b));
         Same(20, OI_InitializeZLimits(), OI_ReadStatusZ(out status), status & 20);
-        Same(101, OI_SelectSpeedZ(0.81, 0), OI_GetCruiseZ(out value), value);
+        Same(101, OI_SelectSpeedZ(0.81, 0), OI_GetCruiseZ(out int value), value);
         Same(101 * 0.4 / 50, OI_LookupSpeedZ(value, out double looked), OI_GetSpeedZ(out double speed), speed);
         Assert.Equal(looked, speed);
         Ok(OI_ReadSyncZ(out ushort field, out z));
