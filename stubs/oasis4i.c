@@ -649,3 +649,60 @@ PERCENT(OI_SetShutterPosition, OI_GetShutterPosition)
 PERCENT(OI_SetShutterOpenPercent, OI_GetShutterOpenPercent)
 API(OI_InitShutter, (int k), IDX(k, NSH); C->shut[k] = 0)
 API(OI_SetShutterAxis, (int k, int id), IDX(k, NSH); if (!axp(C, id)) return fail(E_ARG); C->sax[k] = id)
+
+/* Objectifs parti micro turret: lens positions from 1 to the lens count. */
+#define LPOS(k) IDX((k) - 1, C->nlens)
+API(OI_SelectLensByMag, (double m, int *f), *f = 0; for (int i = 0; i < C->nlens && !*f; i++)
+    if (C->lmag[i] == m) { C->lens = i + 1; *f = 1; })
+API(OI_HaltTurret, (void), )
+API(OI_GetLensCount, (int *p), *p = C->nlens)
+API(OI_SetLensCount, (int n), IDX(n - 1, NLENS); C->nlens = n; if (C->lens > n) C->lens = n)
+API(OI_GetLensPos, (int *p), *p = C->lens)
+API(OI_MoveToLens, (int k), LPOS(k); C->lens = k)
+API(OI_GetLensMicroStepPos, (int k, int *p), LPOS(k); *p = (int)lround(C->loff + (k - 1) * C->upr / C->nlens))
+ISG(OI_SetLensMag, OI_GetLensMag, double, C->lmag[k - 1], 1, C->nlens)
+ISG(OI_SetLensNA, OI_GetLensNA, double, C->lna[k - 1], 1, C->nlens)
+SSG(OI_SetLensName, OI_GetLensName, LPOS(k), C->lname[k - 1])
+API(OI_InitTurret, (int m, int n, double u, double o), IDX(n - 1, NLENS); C->tmethod = m; C->nlens = n;
+    C->upr = u; C->loff = o; C->lens = 1)
+
+/* Lumiere: levels in percent; OI_SetLampIntensity acts on the selected channel. */
+static int lamp(Card *c, int k, double v) { IDX(k, NLAMP); PCT(v); c->lamp[k] = v; return 0; }
+API(OI_SetLamp, (int k, double v), return lamp(C, k, v))
+API(OI_GetLamp, (int k, double *p), IDX(k, NLAMP); *p = C->lamp[k])
+API(OI_SetLampChannel, (int k), IDX(k, NLAMP); C->lampch = k)
+API(OI_GetLampChannel, (int *p), *p = C->lampch)
+API(OI_SetLampIntensity, (double v), return lamp(C, C->lampch, v))
+API(OI_GetLampIntensity, (double *p), *p = C->lamp[C->lampch])
+SG(OI_SetTopLens, OI_GetTopLens, int, toplens)
+
+/* Iris, contrast modes and changers (positions 1 to NCHGPOS, components of a changer from 0). */
+static const char *cmname[NCM] = { "Brightfield", "Darkfield", "Phase contrast", "DIC" };
+static const char *subname[NSUB] = { "Turret", "Slider" };
+#define CHG(k) IDX(k, NCHG); Chg *g = &C->chg[k]
+ISG(OI_SetAperture, OI_GetAperture, double, C->ap[k], 0, NAP)
+API(OI_GetContrastModeCount, (int *p), *p = NCM)
+API(OI_GetContrastMode, (int *p), *p = C->contrast)
+API(OI_SetContrastMode, (int m, int w), IDX(m, NCM); C->contrast = m)
+API(OI_GetContrastModeName, (int m, char *s, int n), IDX(m, NCM); return put(s, n, cmname[m]))
+API(OI_ChangerGetCount, (int *p), *p = NCHG)
+API(OI_ChangerSetController, (int k, int c), CHG(k); g->ctrl = c)
+API(OI_ChangerConfigure, (int k, int c, int m, int o), CHG(k); g->ctrl = c; g->comp = m; g->opt = o)
+API(OI_ChangerGetConfiguration, (int k, int *c, int *m, int *o), CHG(k); *c = g->ctrl; *m = g->comp; *o = g->opt)
+SSG(OI_ChangerSetName, OI_ChangerGetName, CHG(k), g->name)
+API(OI_ChangerIsConfigured, (int k, int *p), CHG(k); *p = g->ctrl != 0)
+API(OI_ChangerGetType, (int k, int *p), IDX(k, NCHG); *p = k + 1)
+API(OI_ChangerGetComponentCount, (int k, int *p), IDX(k, NCHG); *p = NSUB)
+API(OI_ChangerGetComponentName, (int k, int m, char *s, int n), IDX(k, NCHG); IDX(m, NSUB); return put(s, n, subname[m]))
+API(OI_ChangerSelectComponent, (int k, int m), CHG(k); IDX(m, NSUB); g->sub = m)
+API(OI_ChangerGetSelectedComponent, (int k, int *p), CHG(k); *p = g->sub)
+API(OI_ChangerIsComponentAvailable, (int k, int m, int *p), IDX(k, NCHG); *p = (unsigned)m < NSUB)
+API(OI_ChangerGetPositionName, (int k, int m, char *s, int n), IDX(k, NCHG); IDX(m - 1, NCHGPOS);
+    return putf(s, n, "Position %d", m))
+API(OI_ChangerGetPositionCount, (int k, int *p), IDX(k, NCHG); *p = NCHGPOS)
+API(OI_ChangerGetPositionRange, (int k, int *lo, int *hi), IDX(k, NCHG); *lo = 1; *hi = NCHGPOS)
+API(OI_ChangerMoveTo, (int k, int m, int w), CHG(k); IDX(m - 1, NCHGPOS); g->pos = m)
+API(OI_ChangerReadPosition, (int k, int *p), CHG(k); *p = g->pos)
+API(OI_ChangerIsMoving, (int k, int *p), IDX(k, NCHG); *p = 0)
+API(OI_ChangerInit, (int k), CHG(k); g->pos = 1)
+API(OI_ChangerOpen, (int k), CHG(k); g->open = 1)
