@@ -706,3 +706,76 @@ API(OI_ChangerReadPosition, (int k, int *p), CHG(k); *p = g->pos)
 API(OI_ChangerIsMoving, (int k, int *p), IDX(k, NCHG); *p = 0)
 API(OI_ChangerInit, (int k), CHG(k); g->pos = 1)
 API(OI_ChangerOpen, (int k), CHG(k); g->open = 1)
+
+/* AutoFreocus Video. The sample is in focus at zfocus: the focus score, 0 to 1000, peaks there. */
+static double score(const Card *c, double z) { double d = (z - c->zfocus) / 10; return 1000 / (1 + d * d); }
+
+/* Samples Z every step over range around the current Z, within the travel, and leaves Z at the best
+ * score; the search succeeds when that best lies inside the range and reaches the threshold. */
+static int autofocus(Card *c, double range, double step)
+{
+    Axis *a = &c->ax[2];
+    if (!(step > 0 && range >= 0 && range / step < 100000)) return fail(E_ARG);
+    double lo = fmax(a->pos - range / 2, a->lo), hi = fmin(a->pos + range / 2, a->hi);
+    int n = (int)((hi - lo) / step + 1e-9) + 1, b = 0;
+    for (int i = 1; i < n; i++) if (score(c, lo + i * step) > score(c, lo + b * step)) b = i;
+    a->pos = lo + b * step; c->moved |= 4;
+    c->afz0 = lo; c->nprof = n; c->afdone = 1;
+    c->afok = b > 0 && b < n - 1 && score(c, a->pos) >= c->afthresh;
+    return 0;
+}
+
+/* Video measurement over the window (mode 0) or the whole 768 x 576 frame (mode 1), scaled by the score. */
+static int video(Card *c, int mode, unsigned *area, unsigned short *chord, unsigned short *grad)
+{
+    IDX(mode, 2);
+    const int *w = c->vwin;
+    double s = score(c, c->ax[2].pos) / 1000, dx = mode ? 768 : w[1] - w[0] + 1, dy = mode ? 576 : w[3] - w[2] + 1;
+    *area = (unsigned)(dx * dy * s); *chord = (unsigned short)(dx * s); *grad = (unsigned short)(255 * s);
+    return 0;
+}
+
+API(OI_SetAutoFocus, (double r, int s, int t), C->afrange = r; C->afspeed = s; C->aftol = t)
+API(OI_GetAutoFocus, (double *r, int *s, int *t), *r = C->afrange; *s = C->afspeed; *t = C->aftol)
+API(OI_SetAutoFocusEx, (double r, int s, int t, double st), C->afrange = r; C->afspeed = s; C->aftol = t;
+    C->afstep = st)
+API(OI_GetAutoFocusEx, (double *r, int *s, int *t, double *st), *r = C->afrange; *s = C->afspeed;
+    *t = C->aftol; *st = C->afstep)
+API(OI_AutoFocus, (void), return autofocus(C, C->afrange, C->afstep))
+API(OI_AutoFocusEx, (double r, int s, int t), return autofocus(C, r, C->afstep))
+API(OI_AutoFocus_Step, (double r, int s, int t, double st), return autofocus(C, r, st))
+API(OI_AutoFocus_Fine, (double r, int n, double st), return autofocus(C, fmin(r, (n - 1) * st), st))
+SG(OI_SetAutoFocusThreshold, OI_GetAutoFocusThreshold, unsigned short, afthresh)
+SG(OI_SetAutoFocusMode, OI_GetAutoFocusMode, int, afmode)
+SG(OI_SetAutoFocusMethod, OI_GetAutoFocusMethod, int, afmethod)
+SG(OI_SetFineFocusSamples, OI_GetFineFocusSamples, int, affine)
+API(OI_ReadFocusScore, (double *p), *p = score(C, ZA.pos))
+API(OI_ReadFocusScoreEx, (double *p, double *z), *p = score(C, ZA.pos); *z = ZA.pos)
+/* One sample, the first of the last search, and the count of its samples. */
+API(OI_ReadFocusProfile, (double *p, double *z, int n, int *k), IDX(0, n); *p = score(C, C->afz0);
+    *z = C->afz0; *k = C->nprof)
+API(OI_RequestAutoFocusStatus, (unsigned short *f, unsigned short *s, unsigned short *n), *f = C->afdone;
+    *s = C->afok; *n = C->nprof)
+API(OI_RequestFocusStatus, (unsigned short *p), *p = C->afdone | C->afok << 1)
+API(OI_WaitForAutoFocus, (void), )
+API(OI_SetVideoSettings, (int a, int b, int c, int d), int v[] = { a, b, c, d }; memcpy(C->vset, v, sizeof v))
+API(OI_GetVideoSettings, (int *a, int *b, int *c, int *d), *a = C->vset[0]; *b = C->vset[1]; *c = C->vset[2];
+    *d = C->vset[3])
+API(OI_ReadVideoData, (unsigned short *st, unsigned *a, unsigned short *c, unsigned short *g), *st = 1;
+    video(C, 0, a, c, g))
+API(OI_ReadVideoResults, (int m, unsigned *a, unsigned short *c), unsigned short g; return video(C, m, a, c, &g))
+API(OI_ReadVideoResultsEx, (int m, unsigned *a, unsigned short *c, unsigned short *g), return video(C, m, a, c, g))
+#define VIDEO(m, r) unsigned a; unsigned short ch, g; int e = video(C, m, &a, &ch, &g); if (e) return e; *r = a
+API(OI_ReadVideoResultsXYZF, (int m, double *r, double *p), VIDEO(m, r); *p = XA.pos)
+API(OI_ReadVideoResultsZ, (int m, double *r, double *z), VIDEO(m, r); *z = ZA.pos)
+API(OI_ReadVideoResultsXY, (int m, double *r, double *x, double *y), VIDEO(m, r); *x = XA.pos; *y = YA.pos)
+API(OI_IsVideoDetected, (int *p), *p = 1)
+API(OI_SetVideoWindow, (int x0, int x1, int y0, int y1), if (x0 < 0 || x0 > x1 || x1 > 767 || y0 < 0 || y0 > y1 ||
+    y1 > 575) return fail(E_ARG); int v[] = { x0, x1, y0, y1 }; memcpy(C->vwin, v, sizeof v))
+API(OI_GetVideoWindow, (int *x0, int *x1, int *y0, int *y1), *x0 = C->vwin[0]; *x1 = C->vwin[1];
+    *y0 = C->vwin[2]; *y1 = C->vwin[3])
+SG2(OI_SetCameraSyncMode, OI_GetCameraSyncMode, unsigned short, cam)
+API(OI_SetDC1Registers, (unsigned short *p), C->dc1 = *p)
+API(OI_GetDC1Registers, (unsigned short *p), *p = C->dc1)
+API(OI_SetDigitalAutofocus, (int e, unsigned short i, short p), C->dafen = e; C->dafint = i; C->dafpulse = p)
+API(OI_GetDigitalAutofocus, (int *e, unsigned short *i, short *p), *e = C->dafen; *i = C->dafint; *p = C->dafpulse)
