@@ -779,3 +779,164 @@ API(OI_SetDC1Registers, (unsigned short *p), C->dc1 = *p)
 API(OI_GetDC1Registers, (unsigned short *p), *p = C->dc1)
 API(OI_SetDigitalAutofocus, (int e, unsigned short i, short p), C->dafen = e; C->dafint = i; C->dafpulse = p)
 API(OI_GetDigitalAutofocus, (int *e, unsigned short *i, short *p), *e = C->dafen; *i = C->dafint; *p = C->dafpulse)
+
+/* Stops and timeouts, joystick and trackball. The trackball status has a bit for each axis moved since
+ * it was cleared. */
+API(OI_HaltAllAxes, (void), halt(C, 0x3F))
+API(OI_EmergencyStopAll, (void), halt(C, 0x3F))
+SG(OI_SetDefaultAbortKeys, OI_GetDefaultAbortKeys, int, abortkeys)
+SG(OI_SetVideoTimeout, OI_GetVideoTimeout, unsigned, tmo[0])
+SG(OI_SetAutoFocusTimeout, OI_GetAutoFocusTimeout, unsigned, tmo[1])
+SG(OI_SetMoveTimeout, OI_GetMoveTimeout, unsigned, tmo[2])
+SG(OI_SetFilterTimeout, OI_GetFilterTimeout, unsigned, tmo[3])
+SG3(OI_SetJoystickEnabled, OI_GetJoystickEnabled, int, joyen)
+SG3(OI_SetJoystickSense, OI_GetJoystickSense, int, joysense)
+API(OI_ReadTrackballStatus, (unsigned short *p), *p = C->moved)
+API(OI_ClearTrackballStatus, (unsigned short m), C->moved &= ~m)
+SG(OI_SetTrackballControl, OI_GetTrackballControl, unsigned short, tbctl)
+SG(OI_SetTrackballEnabled, OI_GetTrackballEnabled, int, tben)
+API(OI_SetJoystickSettings, (unsigned short z, unsigned short *js, unsigned short *ds, unsigned short mp,
+    unsigned short *jb, unsigned short *sm), unsigned short v[] = { z, *js, *ds, mp, *jb, *sm };
+    memcpy(C->joy, v, sizeof v))
+API(OI_GetJoystickSettings, (unsigned short *z, unsigned short *js, unsigned short *ds, unsigned short *mp,
+    unsigned short *jb, unsigned short *sm), const unsigned short *v = C->joy; *z = v[0]; *js = v[1];
+    *ds = v[2]; *mp = v[3]; *jb = v[4]; *sm = v[5])
+
+/* Gestion des settings: plain text, a line "key value..." for each setting, saved and loaded whole or for
+ * one component; types d double, i int, u unsigned, h unsigned short. */
+typedef struct { const char *key; unsigned short off; char type, n; signed char comp; } Field;
+#define FA(f, t) { #f, offsetof(Axis, f), t, 1, 0 }
+#define FF(f, t, n) { #f, offsetof(Filt, f), t, n, 6 }
+#define FC_(f, t, n, k) { #f, offsetof(Card, f), t, n, k }
+static const Field axfield[] = { FA(step, 'd'), FA(pitch, 'd'), FA(guard, 'd'), FA(cruise, 'i'), FA(ramp, 'i'),
+    FA(sense, 'i'), FA(type, 'i'), FA(backlash, 'i'), FA(method, 'i'), FA(encon, 'i'), FA(encac, 'i'),
+    FA(enctol, 'i'), FA(encresp, 'i'), FA(lo, 'd'), FA(hi, 'd'), FA(ul, 'd'), FA(uh, 'd'), FA(ulon, 'i'),
+    FA(uhon, 'i') };
+static const Field fcfield[] = { FF(n, 'i', 1), FF(method, 'i', 1), FF(card, 'i', 1), FF(axis, 'i', 1),
+    FF(conf, 'i', 1), FF(cruise, 'i', 1), FF(ramp, 'i', 1), FF(upr, 'd', 1), FF(hoff, 'd', 1), FF(off, 'd', NFIL) };
+static const Field cardfield[] = { FC_(hwmode, 'i', 1, -1), FC_(afhw, 'i', 1, -1), FC_(autoopen, 'i', 1, -1),
+    FC_(waitcur, 'i', 1, -1), FC_(multiax, 'i', 1, -1), FC_(ahm, 'u', 1, -1), FC_(tmo, 'u', 4, -1),
+    FC_(abortkeys, 'i', 1, -1), FC_(autosave, 'i', 1, -1), FC_(conf, 'i', NCOMP, -1),
+    FC_(prange, 'd', 1, 5), FC_(pvolt, 'd', 2, 5), FC_(porgdac, 'i', 1, 5), FC_(pdir, 'i', 1, 5),
+    FC_(focdev, 'i', 1, 5), FC_(focread, 'i', 1, 5), FC_(pdac, 'i', 1, 5), FC_(padc, 'h', 3, 5),
+    FC_(spol, 'i', NSH, 7), FC_(sax, 'i', NSH, 7), FC_(nlens, 'i', 1, 8), FC_(tmethod, 'i', 1, 8),
+    FC_(lmag, 'd', NLENS, 8), FC_(lna, 'd', NLENS, 8), FC_(upr, 'd', 1, 8), FC_(loff, 'd', 1, 8),
+    FC_(lamp, 'd', NLAMP, 9), FC_(lampch, 'i', 1, 9), FC_(toplens, 'i', 1, 9), FC_(ap, 'd', NAP, 10),
+    FC_(contrast, 'i', 1, 10), FC_(afrange, 'd', 1, 11), FC_(afstep, 'd', 1, 11), FC_(afspeed, 'i', 1, 11),
+    FC_(aftol, 'i', 1, 11), FC_(afmode, 'i', 1, 11), FC_(afmethod, 'i', 1, 11), FC_(affine, 'i', 1, 11),
+    FC_(afthresh, 'h', 1, 11), FC_(vset, 'i', 4, 12), FC_(vwin, 'i', 4, 12), FC_(cam, 'h', 2, 12),
+    FC_(dc1, 'h', 1, 12), FC_(joyen, 'i', 3, 13), FC_(joysense, 'i', 3, 13), FC_(joy, 'h', 6, 13),
+    FC_(tbctl, 'h', 1, 13), FC_(tben, 'i', 1, 13), FC_(focjoy, 'i', 2, 13) };
+#define COUNT(a) (int)(sizeof a / sizeof *a)
+static const char axname[] = "XYZFTS";
+static const int axcomp[NAX] = { 0, 0, 1, 2, 3, 4 };
+
+/* Setting k of card c: its key, its field, its component and its address; null past the last. */
+static char *setting(Card *c, int k, char *key, const Field **f, int *comp)
+{
+    int na = NAX * COUNT(axfield), nf = NFC * COUNT(fcfield);
+    if (k < na) {
+        *f = &axfield[k % COUNT(axfield)]; *comp = axcomp[k / COUNT(axfield)];
+        sprintf(key, "%c.%s", axname[k / COUNT(axfield)], (*f)->key);
+        return (char *)&c->ax[k / COUNT(axfield)] + (*f)->off;
+    }
+    if (k < na + nf) {
+        k -= na; *f = &fcfield[k % COUNT(fcfield)]; *comp = 6;
+        sprintf(key, "filter%d.%s", k / COUNT(fcfield), (*f)->key);
+        return (char *)&c->fc[k / COUNT(fcfield)] + (*f)->off;
+    }
+    k -= na + nf;
+    if (k >= COUNT(cardfield)) return 0;
+    *f = &cardfield[k]; *comp = (*f)->comp; strcpy(key, (*f)->key);
+    return (char *)c + (*f)->off;
+}
+
+/* Saves the settings of the selected card, or of its component comp (-1 for all). */
+static int save(const char *file, int comp)
+{
+    FILE *o = fopen(file, "w");
+    if (!o) return fail(E_FILE);
+    char key[48], *p;
+    const Field *f;
+    for (int k = 0, fc; (p = setting(C, k, key, &f, &fc)); k++) {
+        if (comp >= 0 && fc != comp) continue;
+        fputs(key, o);
+        for (int i = 0; i < f->n; i++)
+            switch (f->type) {
+            case 'd': fprintf(o, " %.17g", ((double *)p)[i]); break;
+            case 'i': fprintf(o, " %d", ((int *)p)[i]); break;
+            case 'u': fprintf(o, " %u", ((unsigned *)p)[i]); break;
+            default: fprintf(o, " %hu", ((unsigned short *)p)[i]);
+            }
+        fputc('\n', o);
+    }
+    return fclose(o) ? fail(E_FILE) : 0;
+}
+
+/* Loads what a file holds of the settings of the selected card, or of its component comp (-1 for all);
+ * an unreadable value fails with nothing changed. */
+static int load(const char *file, int comp)
+{
+    FILE *in = fopen(file, "r");
+    if (!in) return fail(E_FILE);
+    static Card t;
+    char line[1024], name[48], key[48], *p;
+    const Field *f;
+    int bad = 0;
+    t = *C;
+    while (!bad && fgets(line, sizeof line, in)) {
+        int used = 0;
+        if (sscanf(line, "%47s%n", name, &used) != 1) continue;
+        for (int k = 0, fc; (p = setting(&t, k, key, &f, &fc)); k++) {
+            if (strcmp(key, name) || (comp >= 0 && fc != comp)) continue;
+            const char *s = line + used;
+            int size = f->type == 'd' ? 8 : f->type == 'h' ? 2 : 4;
+            const char *fmt = f->type == 'd' ? "%lf%n" : f->type == 'i' ? "%d%n" : f->type == 'u' ? "%u%n" : "%hu%n";
+            for (int i = 0, m = 0; i < f->n && !bad; i++, s += m) bad = sscanf(s, fmt, p + i * size, &m) != 1;
+            break;
+        }
+    }
+    fclose(in);
+    if (bad) return fail(E_FILE);
+    *C = t;
+    return 0;
+}
+
+/* Positions files: a line "axis position" for each axis; loading moves the axes there, all or none. */
+static int savepos(const char *file)
+{
+    FILE *o = fopen(file, "w");
+    if (!o) return fail(E_FILE);
+    for (int i = 0; i < NAX; i++) fprintf(o, "%c %.17g\n", axname[i], C->ax[i].pos);
+    return fclose(o) ? fail(E_FILE) : 0;
+}
+
+static int loadpos(const char *file)
+{
+    FILE *in = fopen(file, "r");
+    if (!in) return fail(E_FILE);
+    char line[128], a;
+    double t[NAX], v;
+    int m = 0;
+    while (fgets(line, sizeof line, in))
+        if (sscanf(line, " %c %lf", &a, &v) == 2 && a && strchr(axname, a)) {
+            int i = (int)(strchr(axname, a) - axname);
+            t[i] = v; m |= 1 << i;
+        }
+    fclose(in);
+    return go(C, m, t);
+}
+
+API(OI_SaveSettings, (const char *f), return save(f, -1))
+API(OI_LoadSettings, (const char *f), return load(f, -1))
+API(OI_SaveSettingsEx, (const char *f, int k), COMP(k); return save(f, k))
+API(OI_LoadSettingsEx, (const char *f, int k), COMP(k); return load(f, k))
+API(OI_SavePositions, (const char *f), return savepos(f))
+API(OI_LoadPositions, (const char *f), return loadpos(f))
+SG(OI_SetAutoSaveEnabled, OI_GetAutoSaveEnabled, int, autosave)
+
+/* Digital I/O: the inputs are wired back to the outputs. */
+API(OI_WriteIO, (unsigned char v), C->out = v)
+API(OI_ReadIO, (unsigned char *p), *p = C->out)
+API(OI_ReadInputPorts, (unsigned char *p), *p = C->out)
+API(OI_ReadInputPortsEx, (int n, unsigned short *p), CARD(n); *p = c->out)

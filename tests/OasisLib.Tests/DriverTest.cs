@@ -7,7 +7,7 @@ using static OasisLib.Oasis;
 
 namespace OasisLib.Tests;
 
-/// <summary>Opens the driver and resets both cards, card 0 left selected, before each test; closes it after.</summary>
+// Opens the driver and resets both cards, card 0 left selected, before each test; closes it after.
 public abstract class DriverTest : IDisposable
 {
     protected const int NotOpen = 1, BadArgument = 2, OutsideLimits = 3, FileError = 4, Timeout = 5;
@@ -27,7 +27,7 @@ public abstract class DriverTest : IDisposable
 
     protected static void Ok(int status) => Assert.Equal(0, status);
 
-    /// <summary>Checks that a setter and then a getter succeed and that the getter gave the expected value.</summary>
+    // Checks that a setter and then a getter succeed and that the getter gave the expected value.
     protected static void Same<TValue>(TValue expected, int setStatus, int getStatus, TValue actual)
     {
         Ok(setStatus);
@@ -35,7 +35,7 @@ public abstract class DriverTest : IDisposable
         Assert.Equal(expected, actual);
     }
 
-    /// <summary>Runs a call that fills a text buffer of the given capacity and returns the text.</summary>
+    // Runs a call that fills a text buffer of the given capacity and returns the text.
     protected static string Text(Func<StringBuilder, int, int> call, int capacity = 64)
     {
         var buffer = new StringBuilder(capacity);
