@@ -111,6 +111,9 @@ static int putf(char *d, int n, const char *fmt, int v)
     return put(d, n, b);
 }
 
+/* Controller ID of controller i of component k. */
+static int ctlid(int k, int i) { return k * 10 + i + 1; }
+
 /* Default axis: travel +-half, step size in microns, pitch in mm. */
 static Axis defaxis(int i)
 {
@@ -131,7 +134,7 @@ static void reset(int n)
     for (int i = 0; i < NAX; i++) c->ax[i] = defaxis(i);
     c->motors = 0x3F;
     for (int k = 0; k < NCOMP; k++) {
-        c->conf[k] = k * 10 + 1;
+        c->conf[k] = ctlid(k, 0);
         for (int i = 0; i < 2; i++) snprintf(c->cname[k][i], 32, "%s controller %d", compname[k], i + 1);
     }
     c->prange = 100; c->pvolt[1] = 10; c->porgdac = 32768; c->pdac = 1; c->padc[1] = 4095; c->padc[2] = 2048;
@@ -175,10 +178,13 @@ static int driven(const Card *c)
     return m;
 }
 
+/* Bit 0: the axis stands at its negative travel end; bit 1: at its positive one. */
+static int atend(const Axis *a) { return (a->pos <= a->lo) | (a->pos >= a->hi) << 1; }
+
 static int atlimit(const Card *c)
 {
     int m = 0;
-    for (int i = 0; i < NAX; i++) m |= (c->ax[i].pos <= c->ax[i].lo || c->ax[i].pos >= c->ax[i].hi) << i;
+    for (int i = 0; i < NAX; i++) m |= (atend(&c->ax[i]) != 0) << i;
     return m;
 }
 
@@ -237,21 +243,21 @@ static int travel(Axis *a, double lo, double hi)
 }
 
 static void ulim(Axis *a, double lo, double hi) { a->ul = lo; a->uh = hi; a->ulon = a->uhon = 1; }
-static void alarms(const Axis *a, int *n, int *p) { *n = a->pos <= a->lo; *p = a->pos >= a->hi; }
+static void alarms(const Axis *a, int *n, int *p) { *n = atend(a) & 1; *p = atend(a) >> 1; }
 /* The travel end that a limit ID names: negative, positive, or 0 for where the axis stands. */
 static double lim(const Axis *a, int id) { return id < 0 ? a->lo : id > 0 ? a->hi : a->pos; }
 
 static unsigned short astat(Card *c, int i)
 {
     const Axis *a = &c->ax[i];
-    return (a->drive != 0) | (a->pos <= a->lo) << 1 | (a->pos >= a->hi) << 2 | a->home << 3 | a->init << 4 |
+    return (a->drive != 0) | atend(a) << 1 | a->home << 3 | a->init << 4 |
            (a->encon != 0) << 5 | (c->motors >> i & 1) << 6;
 }
 
 /* Controller index of the controller ID of component k, or -1. */
 static int ctlidx(int k, int id)
 {
-    int i = id - k * 10 - 1;
+    int i = id - ctlid(k, 0);
     return (unsigned)k < NCOMP && (unsigned)i < 2 ? i : -1;
 }
 
@@ -291,11 +297,11 @@ API(OI_GetComponentStatus, (int k, unsigned *p), COMP(k); *p = C->copen[k] | C->
 API(OI_GetComponentName, (int k, char *s, int n), COMP(k); return put(s, n, compname[k]))
 API(OI_InitComponent, (int k), COMP(k); C->cinit[k] = 1)
 API(OI_GetAvailControllerCount, (int k, int *p), COMP(k); *p = 2)
-API(OI_GetControllerName, (int k, int i, char *s, int n, int *id), COMP(k); IDX(i, 2); *id = k * 10 + i + 1;
+API(OI_GetControllerName, (int k, int i, char *s, int n, int *id), COMP(k); IDX(i, 2); *id = ctlid(k, i);
     return put(s, n, C->cname[k][i]))
 API(OI_SetControllerNameByID, (int k, int id, const char *s), int i = ctlidx(k, id); if (i < 0) return fail(E_ARG);
     snprintf(C->cname[k][i], 32, "%s", s))
-API(OI_GetControllerID, (int k, int i, int *p), COMP(k); IDX(i, 2); *p = k * 10 + i + 1)
+API(OI_GetControllerID, (int k, int i, int *p), COMP(k); IDX(i, 2); *p = ctlid(k, i))
 API(OI_GetControllerCapabilities, (int k, int id, int *p), int i = ctlidx(k, id); if (i < 0) return fail(E_ARG);
     *p = i ? 0x3 : 0x7)
 SG(OI_SetAutoOpenExtDevice, OI_GetAutoOpenExtDevice, int, autoopen)
@@ -401,10 +407,10 @@ static double backlash(const Axis *a) { return a->backlash ? 10 * a->step : 0; }
 
 /* Axe XYZ, mouvements: the stand-in has no trigger input, so the triggered move goes at once. */
 API(OI_SetPositionXYZ, (double x, double y, double z), setp(&XA, x); setp(&YA, y); setp(&ZA, z))
-API(OI_MoveToXYZ, (double x, double y, double z, int w), double t[NAX] = { x, y, z }; return go(C, 7, t))
-API(OI_MoveToXYZ_Auto, (double x, double y, double z, int w), double t[NAX] = { x, y, z }; return go(C, 7, t))
-API(OI_MoveToXYZ_Triggered, (double x, double y, double z, int s, int p), double t[NAX] = { x, y, z };
-    return go(C, 7, t))
+static int movexyz(double x, double y, double z) { double t[NAX] = { x, y, z }; return go(C, 7, t); }
+API(OI_MoveToXYZ, (double x, double y, double z, int w), return movexyz(x, y, z))
+API(OI_MoveToXYZ_Auto, (double x, double y, double z, int w), return movexyz(x, y, z))
+API(OI_MoveToXYZ_Triggered, (double x, double y, double z, int s, int p), return movexyz(x, y, z))
 API(OI_ReadXYZ, (double *x, double *y, double *z), *x = XA.pos; *y = YA.pos; *z = ZA.pos)
 API(OI_WaitForStoppedXYZ, (int x, int y, int z), return waitm(C, (x != 0) | (y != 0) << 1 | (z != 0) << 2))
 API(OI_DriveContinuousXYZ, (int x, int y, int z), XA.drive = x; YA.drive = y; ZA.drive = z)
