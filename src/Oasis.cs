@@ -67,11 +67,10 @@ namespace OasisLib
         public static extern int OI_ReadPCBStatus(out uint lpdwHWState);
 
         /// <summary>
-        /// Declared as a single out ushort, so the marshaler passes the address of one 16-bit value
-        /// only.
+        /// An array that receives all the extended status words of the card.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadPCBStatusEx(out ushort lpwExtendStatusWords);
+        public static extern int OI_ReadPCBStatusEx(ushort[] lpwExtendStatusWords);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_ReadPCBType(out int pnType);
@@ -86,10 +85,10 @@ namespace OasisLib
         public static extern int OI_ReadPCBTemperature(out double dTempC);
 
         /// <summary>
-        /// Declared as a single out ushort, so only one 16-bit value crosses the boundary.
+        /// An array that receives a value for each ADC channel of the card.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadADCValues(out ushort pwValArray);
+        public static extern int OI_ReadADCValues(ushort[] pwValArray);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_Configure(int nComponent, int nControl);
@@ -340,16 +339,16 @@ namespace OasisLib
         public static extern int OI_GetAxisStepsPerRev(int AxisID, out uint lpdwStepsPerRev);
 
         /// <summary>
-        /// C# long is always 64 bits, so this argument is pushed as an 8-byte value.
+        /// lPos is the driver's 32-bit long, so it is a C# int.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_MoveAxisAbs(int AxisID, long lPos, int nWait);
+        public static extern int OI_MoveAxisAbs(int AxisID, int lPos, int nWait);
 
         /// <summary>
-        /// lSteps is a 64-bit C# long.
+        /// lSteps is the driver's 32-bit long, so it is a C# int.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepAxisAbs(int AxisID, long lSteps, int nWait);
+        public static extern int OI_StepAxisAbs(int AxisID, int lSteps, int nWait);
 
         /// <summary>
         /// The position comes back through a 32-bit int.
@@ -428,10 +427,10 @@ namespace OasisLib
         public static extern int OI_SetAxisRampEx(int nCard, int AxisID, int nRamp);
 
         /// <summary>
-        /// lSteps is a 64-bit C# long, the same as in OI_StepAxisAbs.
+        /// lSteps is a 32-bit C# int, the same as in OI_StepAxisAbs.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepAxisAbsEx(int nCard, int AxisID, long lSteps, int nWait);
+        public static extern int OI_StepAxisAbsEx(int nCard, int AxisID, int lSteps, int nWait);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_InitAxisToHome(int AxisID);
@@ -522,10 +521,10 @@ namespace OasisLib
         public static extern int OI_StepAxis_Abs(int AxisID, uint dwSteps, int nWait);
 
         /// <summary>
-        /// Each step argument is a 64-bit C# long.
+        /// Each step argument is the driver's 32-bit long, so it is a C# int.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepXYZF_Abs(long XStep, long YStep, long ZStep, long FStep, int nWait);
+        public static extern int OI_StepXYZF_Abs(int XStep, int YStep, int ZStep, int FStep, int nWait);
 
         /// <summary>
         /// Counters come back unsigned. Read them as uint so values above int.MaxValue keep their
@@ -644,16 +643,16 @@ namespace OasisLib
         public static extern int OI_WaitForStoppedXY();
 
         /// <summary>
-        /// lX and lY are 64-bit C# longs.
+        /// lX and lY are the driver's 32-bit longs, so they are C# ints.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_MoveToXY_Abs(long lX, long lY, int nWait);
+        public static extern int OI_MoveToXY_Abs(int lX, int lY, int nWait);
 
         /// <summary>
-        /// Receives two 64-bit C# longs.
+        /// Receives two of the driver's 32-bit longs, as C# ints.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadXY_Abs(out long plX, out long plY);
+        public static extern int OI_ReadXY_Abs(out int plX, out int plY);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_GetBacklashXY(out double pdX, out double pdY);
@@ -850,10 +849,10 @@ namespace OasisLib
         public static extern int OI_SetDAC(ushort wLoadDac1, ushort wDac1Val, ushort wLoadDac2, ushort wDac2Val, ushort wLoadDac3, ushort wDac3Val, ushort wLoadDac4, ushort wDac4Val);
 
         /// <summary>
-        /// Declared as one out ushort, so only a single 16-bit value crosses the boundary.
+        /// An array that receives a value for each DAC channel of the card.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadDAC(out ushort pwValuesArray);
+        public static extern int OI_ReadDAC(ushort[] pwValuesArray);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_SweepDAC(ushort wDacChannel, ushort wDacTriggerMode, ushort wDacTriggerDelayMsec, ushort wDacStartValue, ushort wDacFinishValue, ushort wDacEventCount);
@@ -875,7 +874,7 @@ namespace OasisLib
 
         // Predictive functions
         [DllImport("oasis4i.dll")]
-        public static extern int OI_SetPredictiveZ(out double xvals, out double yvals, out double zvals);
+        public static extern int OI_SetPredictiveZ(double[] xvals, double[] yvals, double[] zvals);
 
         /// <summary>
         /// The predicted Z comes back through zpred. status is a separate out value from the
@@ -915,16 +914,16 @@ namespace OasisLib
         public static extern int OI_GetPredictiveZOffset(out double pdOffset);
 
         /// <summary>
-        /// nPoints is passed by value. Each coordinate parameter is still a single out double.
+        /// nPoints is passed by value. Each coordinate array holds nPoints values.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_SetMultiPredictiveZ(int nMethod, int nPoints, out double xvals, out double yvals, out double zvals);
+        public static extern int OI_SetMultiPredictiveZ(int nMethod, int nPoints, double[] xvals, double[] yvals, double[] zvals);
 
         /// <summary>
-        /// pnPoints is returned alongside single out doubles for each coordinate.
+        /// pnPoints is returned alongside an array for each coordinate, filled with that many values.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_GetMultiPredictiveZ(out int pnMethod, out int pnPoints, out double xvals, out double yvals, out double zvals);
+        public static extern int OI_GetMultiPredictiveZ(out int pnMethod, out int pnPoints, double[] xvals, double[] yvals, double[] zvals);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_UpdatePredictiveZ(int nOption);
@@ -1420,11 +1419,10 @@ namespace OasisLib
         public static extern int OI_ReadFocusScoreEx(out double pdScore, out double pdZPos);
 
         /// <summary>
-        /// pdArray is declared as a single out double, so only one value's storage is passed
-        /// regardless of nSize.
+        /// pdArray is an array of nSize values.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadFocusProfile(out double pdArray, out double pdZPos, int nSize, out int pnSamples);
+        public static extern int OI_ReadFocusProfile(double[] pdArray, out double pdZPos, int nSize, out int pnSamples);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_RequestAutoFocusStatus(out ushort pwFinished, out ushort pwSuccess, out ushort pwNumSamples);
@@ -1645,19 +1643,19 @@ namespace OasisLib
         public static extern int OI_AbsoluteToMicronsF(uint dwSteps, out double pdMicrons);
 
         /// <summary>
-        /// The step count is a 64-bit C# long, while MicronsToSteps returns a 32-bit int.
+        /// The step count is a 32-bit int, as MicronsToSteps returns it.
         /// </summary>
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepsToMicronsX(long dwSteps, out double pdMicrons);
+        public static extern int OI_StepsToMicronsX(int dwSteps, out double pdMicrons);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepsToMicronsY(long dwSteps, out double pdMicrons);
+        public static extern int OI_StepsToMicronsY(int dwSteps, out double pdMicrons);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepsToMicronsZ(long dwSteps, out double pdMicrons);
+        public static extern int OI_StepsToMicronsZ(int dwSteps, out double pdMicrons);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_StepsToMicronsF(long dwSteps, out double pdMicrons);
+        public static extern int OI_StepsToMicronsF(int dwSteps, out double pdMicrons);
 
         /// <summary>
         /// All four counters come back as unsigned 32-bit values.

@@ -5,7 +5,8 @@
  * Statuses: 0 success, 1 driver not open, 2 bad argument, 3 outside the limits, 4 file error, 5 timeout.
  * Cards 0 and 1. AxisID: 1 X, 2 Y, 3 Z, 4 F, 5 T, 6 S. Positions of filters, lenses and changers count
  * from 1; DAC channels are 1 to 4; components, controllers by index, filter changers, shutters, lamp
- * channels, apertures, contrast modes and changers count from 0. Positions are in microns. */
+ * channels, apertures, contrast modes and changers count from 0. Positions are in microns. A card has
+ * 7 extended status words, 4 DAC and 4 ADC channels, and a predictive map of up to 16 points. */
 #include <math.h>
 #include <stddef.h>
 #include <stdio.h>
@@ -13,7 +14,7 @@
 
 enum { E_OK, E_NOTOPEN, E_ARG, E_LIMIT, E_FILE, E_TIMEOUT };
 enum { NCARD = 2, NAX = 6, NCOMP = 14, NFC = 2, NFIL = 16, NSH = 4, NLENS = 8, NLAMP = 4, NAP = 2,
-       NCM = 4, NCHG = 2, NSUB = 2, NCHGPOS = 6 };
+       NCM = 4, NCHG = 2, NSUB = 2, NCHGPOS = 6, NPTS = 16 };
 
 typedef struct {
     /* settings, put back by OI_SetAxisToDefaults */
@@ -40,13 +41,13 @@ typedef struct {
     unsigned short em[4]; unsigned ev[4];
     double pz, porg, prange, pvolt[2]; int porgdac, pdir, focdev, focread, pdac; unsigned short padc[3];
     unsigned short dac[4], sweep[6]; int incdec;
-    double pm[6], poff; int pvalid, pflag, pauto, pmethod, ppoints;
+    double pm[6], poff, pts[3][NPTS]; int pvalid, pflag, pauto, pmethod, ppoints;
     Filt fc[NFC]; int selfc;
     double shut[NSH]; int spol[NSH], sax[NSH];
     int nlens, lens, tmethod; double lmag[NLENS], lna[NLENS], upr, loff; char lname[NLENS][32];
     double lamp[NLAMP], ap[NAP]; int lampch, toplens, contrast;
     Chg chg[NCHG];
-    double afrange, afstep, afz0, zfocus; int afspeed, aftol, afmode, afmethod, affine, afdone, afok, nprof;
+    double afrange, afstep, afz0, afdz, zfocus; int afspeed, aftol, afmode, afmethod, affine, afdone, afok, nprof;
     unsigned short afthresh;
     int vset[4], vwin[4], dafen; unsigned short cam[2], dc1, dafint; short dafpulse;
     int abortkeys, joyen[3], joysense[3], tben, autosave; unsigned tmo[4], dsp, enc;
@@ -284,7 +285,9 @@ SG(OI_SetHardwareMode, OI_GetHardwareMode, int, hwmode)
 SG(OI_SetAutoFocusHWMode, OI_GetAutoFocusHWMode, int, afhw)
 API(OI_GetAFFitted, (int *p), *p = 1)
 API(OI_ReadPCBStatus, (unsigned *p), *p = cstat(C))
-API(OI_ReadPCBStatusEx, (unsigned short *p), *p = driven(C) | atlimit(C) << 8)
+/* Word 0: the driven and at-limit axis masks; word k: the status word of AxisID k. */
+API(OI_ReadPCBStatusEx, (unsigned short *p), p[0] = driven(C) | atlimit(C) << 8;
+    for (int i = 0; i < NAX; i++) p[i + 1] = astat(C, i))
 API(OI_ReadPCBType, (int *p), *p = 40 + sel)
 API(OI_GetCardType, (int n, int *p), IDX(n, NCARD); *p = 40 + n)
 API(OI_GetCardAxisCount, (int n, int *p), IDX(n, NCARD); *p = NAX)
@@ -342,7 +345,7 @@ EX(OI_ReadAxisStatus, (, unsigned short *p), *p = astat(c, id - 1))
 EX(OI_DriveAxisContinuous, (, int v), a->drive = v)
 EX(OI_WaitForAxisStopped, (), return waitm(c, 1 << (id - 1)))
 EX(OI_HaltAxis, (), a->drive = 0)
-EX(OI_StepAxisAbs, (, long long s, int w), return st(c, id, s * a->step))
+EX(OI_StepAxisAbs, (, int s, int w), return st(c, id, s * a->step))
 AXSG(EX, OI_SetAxisPitch, OI_GetAxisPitch, double, pitch)
 AXSG(EX, OI_SetAxisCruise, OI_GetAxisCruise, int, cruise)
 AXSG(EX, OI_SetAxisRamp, OI_GetAxisRamp, int, ramp)
@@ -364,7 +367,7 @@ AXF(OI_ReadAxisRampValue, (, unsigned short i, unsigned short *iv, unsigned shor
 AXF(OI_GetAxisMaxMove, (, unsigned *p), *p = maxmove(a))
 AXF(OI_GetAxisStepsPerRev, (, unsigned *p), *p = (unsigned)lround(a->pitch * 1000 / a->step))
 AXF(OI_LookupAxisSpeed, (, int n, double *p), *p = speed(a, n))
-AXF(OI_MoveAxisAbs, (, long long s, int w), return mv(c, id, s * a->step))
+AXF(OI_MoveAxisAbs, (, int s, int w), return mv(c, id, s * a->step))
 AXF(OI_ReadAxisAbs, (, int *p), *p = steps(a, a->pos))
 AXF(OI_GetAxisRangeAbs, (, int *lo, int *hi), *lo = steps(a, a->lo); *hi = steps(a, a->hi))
 /* Homing: the home switch lies a quarter of the travel in; its edges are 50 steps either side. */
@@ -418,7 +421,7 @@ API(OI_ReadMaxMoveXYZ, (unsigned *xs, unsigned short *xd, unsigned *ys, unsigned
     unsigned short *zd), *xs = maxmove(&XA); *xd = XA.ramp; *ys = maxmove(&YA); *yd = YA.ramp;
     *zs = maxmove(&ZA); *zd = ZA.ramp)
 AXF(OI_StepAxis_Abs, (, unsigned s, int w), return st(c, id, (int)s * a->step))
-API(OI_StepXYZF_Abs, (long long x, long long y, long long z, long long f, int w),
+API(OI_StepXYZF_Abs, (int x, int y, int z, int f, int w),
     double d[NAX] = { x * XA.step, y * YA.step, z * ZA.step, f * C->ax[3].step }; return step(C, 15, d))
 API(OI_ReadXYZF_Abs, (unsigned *x, unsigned *y, unsigned *z, unsigned *f), counts(x, y, z, f))
 
@@ -458,9 +461,9 @@ API(OI_GetFullTravelXY, (double *x0, double *x1, double *y0, double *y1, int *f)
     *y0 = YA.lo; *y1 = YA.hi; *f = XA.init && YA.init)
 API(OI_DriveToLimitsXY, (int x, int y, int w), double t[NAX] = { lim(&XA, x), lim(&YA, y) }; return go(C, 3, t))
 API(OI_WaitForStoppedXY, (void), return waitm(C, 3))
-API(OI_MoveToXY_Abs, (long long x, long long y, int w), double t[NAX] = { x * XA.step, y * YA.step };
+API(OI_MoveToXY_Abs, (int x, int y, int w), double t[NAX] = { x * XA.step, y * YA.step };
     return go(C, 3, t))
-API(OI_ReadXY_Abs, (long long *x, long long *y), *x = steps(&XA, XA.pos); *y = steps(&YA, YA.pos))
+API(OI_ReadXY_Abs, (int *x, int *y), *x = steps(&XA, XA.pos); *y = steps(&YA, YA.pos))
 API(OI_GetBacklashXY, (double *x, double *y), *x = backlash(&XA); *y = backlash(&YA))
 
 /* The calls that Z, F, T and S share, on axis index I; then those of F, T and S, and of Z and F. */
@@ -516,7 +519,7 @@ NAMED(S, 5) NAMED_FTS(S, 5)
     API(OI_MicronsToAbsolute##L, (double v, unsigned *p), *p = steps(&C->ax[I], v)) \
     API(OI_MicronsToSteps##L, (double v, int *p), *p = steps(&C->ax[I], v)) \
     API(OI_AbsoluteToMicrons##L, (unsigned v, double *p), *p = (int)v * C->ax[I].step) \
-    API(OI_StepsToMicrons##L, (long long v, double *p), *p = v * C->ax[I].step)
+    API(OI_StepsToMicrons##L, (int v, double *p), *p = v * C->ax[I].step)
 CONV(X, 0) CONV(Y, 1) CONV(Z, 2) CONV(F, 3)
 API(OI_ReadCounters, (unsigned *x, unsigned *y, unsigned *z, unsigned *f), counts(x, y, z, f))
 API(OI_ReadCountersEx, (unsigned *d, unsigned *e), *d = C->dsp; *e = C->enc)
@@ -545,12 +548,12 @@ SG3(OI_SetPiezoADCSettings, OI_GetPiezoADCSettings, unsigned short, padc)
 API(OI_SetPiezoDacChannel, (int n), DACCH(n); C->pdac = n)
 API(OI_GetPiezoDacChannel, (int *p), *p = C->pdac)
 
-/* Dacs and General Former signal triggering: the ADC is wired to the first DAC. */
+/* Dacs and General Former signal triggering: ADC channel i is wired to DAC channel i. */
 API(OI_SetDAC, (unsigned short l1, unsigned short v1, unsigned short l2, unsigned short v2, unsigned short l3,
     unsigned short v3, unsigned short l4, unsigned short v4), unsigned short l[] = { l1, l2, l3, l4 },
     v[] = { v1, v2, v3, v4 }; for (int i = 0; i < 4; i++) if (l[i]) C->dac[i] = v[i])
-API(OI_ReadDAC, (unsigned short *p), *p = C->dac[0])
-API(OI_ReadADCValues, (unsigned short *p), *p = C->dac[0])
+API(OI_ReadDAC, (unsigned short *p), memcpy(p, C->dac, sizeof C->dac))
+API(OI_ReadADCValues, (unsigned short *p), memcpy(p, C->dac, sizeof C->dac))
 API(OI_SweepDAC, (unsigned short ch, unsigned short m, unsigned short d, unsigned short s, unsigned short f,
     unsigned short n), DACCH(ch); C->dac[ch - 1] = f)
 /* sweep: enabled, slices, channel, trigger signal, trigger delay, timer */
@@ -571,8 +574,25 @@ static double predict(const Card *c, double x, double y)
 
 static void anchor(Card *c, double x, double y, double z) { c->pm[0] = x; c->pm[1] = y; c->pm[2] = z; c->pvalid = 1; }
 
+/* Fits the least-squares plane through n points, anchored at their mean; fails on points that fix no plane. */
+static int fit(Card *c, int n, const double *x, const double *y, const double *z)
+{
+    double m[6] = { 0, 0, 0, 0, 0, -1 }, sxx = 0, sxy = 0, syy = 0, sxz = 0, syz = 0;
+    for (int i = 0; i < n; i++) { m[0] += x[i]; m[1] += y[i]; m[2] += z[i]; }
+    for (int j = 0; j < 3; j++) m[j] /= n;
+    for (int i = 0; i < n; i++) {
+        double u = x[i] - m[0], v = y[i] - m[1], w = z[i] - m[2];
+        sxx += u * u; sxy += u * v; syy += v * v; sxz += u * w; syz += v * w;
+    }
+    double det = sxx * syy - sxy * sxy;
+    if (!(det > 1e-9 * sxx * syy)) return fail(E_ARG);
+    m[3] = (sxz * syy - syz * sxy) / det; m[4] = (syz * sxx - sxz * sxy) / det;
+    memcpy(c->pm, m, sizeof m); c->pvalid = 1;
+    return 0;
+}
+
 static const char *pmname[] = { "Plane through one point", "Plane through several points" };
-API(OI_SetPredictiveZ, (double *x, double *y, double *z), anchor(C, *x, *y, *z))
+API(OI_SetPredictiveZ, (double *x, double *y, double *z), return fit(C, 3, x, y, z))
 API(OI_GetPredictiveZ, (double x, double y, double *z, int *s), *z = predict(C, x, y); *s = C->pvalid)
 SG(OI_SetPredictiveFlag, OI_GetPredictiveFlag, int, pflag)
 API(OI_SetAutoPredictiveZ, (int b), C->pauto = b)
@@ -586,10 +606,13 @@ API(OI_GetAutoPredictiveZParams, (int *e, int *v, double *x, double *y, double *
 API(OI_InvalidatePredictiveZ, (void), C->pvalid = 0)
 API(OI_UpdatePredictiveZ, (int o), anchor(C, XA.pos, YA.pos, ZA.pos))
 SG(OI_SetPredictiveZOffset, OI_GetPredictiveZOffset, double, poff)
-API(OI_SetMultiPredictiveZ, (int m, int n, double *x, double *y, double *z), IDX(m - 1, 2); if (n < 1)
-    return fail(E_ARG); C->pmethod = m; C->ppoints = n; anchor(C, *x, *y, *z))
+/* Method 1 anchors the plane at the first point; method 2 fits it through all the points. */
+API(OI_SetMultiPredictiveZ, (int m, int n, double *x, double *y, double *z), IDX(m - 1, 2); IDX(n - 1, NPTS);
+    if (m == 1) anchor(C, *x, *y, *z); else { int e = fit(C, n, x, y, z); if (e) return e; }
+    const double *v[] = { x, y, z }; for (int j = 0; j < 3; j++) memcpy(C->pts[j], v[j], n * sizeof *x);
+    C->pmethod = m; C->ppoints = n)
 API(OI_GetMultiPredictiveZ, (int *m, int *n, double *x, double *y, double *z), *m = C->pmethod;
-    *n = C->ppoints; *x = C->pm[0]; *y = C->pm[1]; *z = C->pm[2])
+    *n = C->ppoints; double *v[] = { x, y, z }; for (int j = 0; j < 3; j++) memcpy(v[j], C->pts[j], *n * sizeof *x))
 /* Two domains halve the XY travel along its diagonal; the first is the triangle a, b, c. */
 API(OI_GetPredictiveZDomains, (int *n, double *ax, double *ay, double *bx, double *by, double *cx, double *cy),
     *n = 2; *ax = XA.lo; *ay = YA.lo; *bx = XA.hi; *by = YA.lo; *cx = XA.lo; *cy = YA.hi)
@@ -726,7 +749,7 @@ static int autofocus(Card *c, double range, double step)
     int n = (int)((hi - lo) / step + 1e-9) + 1, b = 0;
     for (int i = 1; i < n; i++) if (score(c, lo + i * step) > score(c, lo + b * step)) b = i;
     a->pos = lo + b * step; c->moved |= 4;
-    c->afz0 = lo; c->nprof = n; c->afdone = 1;
+    c->afz0 = lo; c->afdz = step; c->nprof = n; c->afdone = 1;
     c->afok = b > 0 && b < n - 1 && score(c, a->pos) >= c->afthresh;
     return 0;
 }
@@ -757,9 +780,9 @@ SG(OI_SetAutoFocusMethod, OI_GetAutoFocusMethod, int, afmethod)
 SG(OI_SetFineFocusSamples, OI_GetFineFocusSamples, int, affine)
 API(OI_ReadFocusScore, (double *p), *p = score(C, ZA.pos))
 API(OI_ReadFocusScoreEx, (double *p, double *z), *p = score(C, ZA.pos); *z = ZA.pos)
-/* One sample, the first of the last search, and the count of its samples. */
-API(OI_ReadFocusProfile, (double *p, double *z, int n, int *k), IDX(0, n); *p = score(C, C->afz0);
-    *z = C->afz0; *k = C->nprof)
+/* Up to n samples of the last search, the Z of its first, and the count of its samples. */
+API(OI_ReadFocusProfile, (double *p, double *z, int n, int *k), IDX(0, n);
+    for (int i = 0; i < n && i < C->nprof; i++) p[i] = score(C, C->afz0 + i * C->afdz); *z = C->afz0; *k = C->nprof)
 API(OI_RequestAutoFocusStatus, (unsigned short *f, unsigned short *s, unsigned short *n), *f = C->afdone;
     *s = C->afok; *n = C->nprof)
 API(OI_RequestFocusStatus, (unsigned short *p), *p = C->afdone | C->afok << 1)

@@ -12,10 +12,11 @@ public class AutofocusVideoTests : DriverTest
         Ok(OI_SetAutoFocusEx(10, 1, 1, 0.5));
         Same((1, 1, 161), OI_SetAutoFocus(80, 1, 1) + OI_AutoFocus(), OI_RequestAutoFocusStatus(out ushort finished, out ushort success, out ushort samples), (finished, success, (int)samples));
         Same((1000.0, 25.0), OI_WaitForAutoFocus(), OI_ReadFocusScoreEx(out double score, out double z), (score, z));
-        Same((-40.0, 161), 0, OI_ReadFocusProfile(out score, out z, 1, out int count), (z, count));
+        Same((-40.0, 161), 0, OI_ReadFocusProfile(new double[1], out z, 1, out int count), (z, count));
         Same(3, OI_AutoFocus_Step(20, 1, 1, 2), OI_RequestFocusStatus(out ushort status), status);
-        Same((5, 1000.0), OI_AutoFocus_Fine(10, 5, 1), OI_ReadFocusProfile(out _, out _, 1, out count) + OI_ReadFocusScore(out score), (count, score));
-        Same(41, OI_AutoFocusEx(20, 1, 1), OI_ReadFocusProfile(out _, out _, 1, out count), count);
+        var profile = new double[5];
+        Same((5, 1000.0, 1000.0), OI_AutoFocus_Fine(10, 5, 1), OI_ReadFocusProfile(profile, out _, 5, out count) + OI_ReadFocusScore(out score), (count, score, profile[2]));
+        Same(41, OI_AutoFocusEx(20, 1, 1), OI_ReadFocusProfile(profile, out _, 1, out count), count);
         Same((1, 50, -5), OI_SetDigitalAutofocus(1, 50, -5), OI_GetDigitalAutofocus(out int on, out ushort interval, out short pulse), (on, (int)interval, (int)pulse));
     }
 

@@ -47,7 +47,8 @@ public class DriverSessionTests : DriverTest
         Ok(OI_EnableMotorPower(0, 1));
         Same(0x3Cu, OI_ReadCardStatus(1, out uint status1), OI_ReadPCBStatus(out uint status), status & 0x3F);
         Same(0x3Fu, 0, OI_ReadCardStatus(0, out uint status0), status0 & 0x3F);
-        Same(0, 0, OI_ReadPCBStatusEx(out ushort extended), extended & 0xFF);
+        var words = new ushort[7];
+        Same((0, 0, 0x40), 0, OI_ReadPCBStatusEx(words), (words[0] & 0xFF, words[X], words[Z]));
     }
 
     [Fact]

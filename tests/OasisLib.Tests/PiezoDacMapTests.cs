@@ -32,9 +32,9 @@ public class PiezoDacMapTests : DriverTest
     public void DacsLoadTheFlaggedValuesAndSweep()
     {
         Ok(OI_SetDAC(1, 500, 0, 0, 0, 0, 0, 0));
-        Same(500, OI_SetDAC(0, 9, 1, 7, 0, 0, 0, 0), OI_ReadDAC(out ushort dac), dac);
-        Same(500, 0, OI_ReadADCValues(out ushort adc), adc);
-        Same(900, OI_SweepDAC(1, 0, 0, 100, 900, 8), OI_ReadADCValues(out adc), adc);
+        ushort[] dac = new ushort[4], adc = new ushort[4];
+        Same((500, 7), OI_SetDAC(0, 9, 1, 7, 0, 0, 0, 0), OI_ReadDAC(dac) + OI_ReadADCValues(adc), (dac[0], adc[1]));
+        Same(900, OI_SweepDAC(1, 0, 0, 100, 900, 8), OI_ReadADCValues(adc), adc[0]);
         Ok(OI_SetDACSweep(4, 2, -3, 1, 20, 50));
         Ok(OI_StartDACSweep(1));
         Ok(OI_GetDACSweep(out ushort on, out ushort slices, out ushort channel, out int step, out ushort trigger, out ushort delay, out ushort copy, out ushort timer));
@@ -51,10 +51,9 @@ public class PiezoDacMapTests : DriverTest
         Same((1, 1, 32.0), OI_MoveToXY(200, 0, 1), OI_GetAutoPredictiveZ(out int on, out int valid, out z), (on, valid, z));
         Ok(OI_GetAutoPredictiveZParams(out on, out valid, out double x, out _, out z, out double a, out _, out double c));
         Assert.Equal((0.0, 10.0, 1.0, -10.0), (x, z, a, c));
-        double px = 100, py = 0, pz = 5;
-        Same((8.0, 1), OI_SetPredictiveZ(out px, out py, out pz), OI_GetPredictiveZ(110, 0, out z, out status), (z, status));
-        (px, pz) = (1, 3);
-        Same((2, 4, 1.0, 3.0), OI_SetMultiPredictiveZ(2, 4, out px, out py, out pz), OI_GetMultiPredictiveZ(out int method, out int points, out x, out _, out z), (method, points, x, z));
+        double[] xs = { 0, 10, -10 }, ys = { 0, 0, 30 }, zs = { 5, 7.5, 17.5 }, read = new double[16];
+        Same((9.5, 1), OI_SetPredictiveZ(xs, ys, zs), OI_GetPredictiveZ(10, 0, out z, out status), (z, status));
+        Same((2, 3, 17.5), OI_SetMultiPredictiveZ(2, 3, xs, ys, zs), OI_GetMultiPredictiveZ(out int method, out int points, read, read, read), (method, points, read[2]));
         Ok(OI_MoveToXYZ(7, 8, 9, 1));
         Same((11.0, 1), OI_UpdatePredictiveZ(0), OI_GetPredictiveZ(7, 8, out z, out status), (z, status));
         Same((2, -5e4, -37500.0), 0, OI_GetPredictiveZDomains(out int domains, out x, out double y, out _, out _, out _, out _), (domains, x, y));
@@ -68,8 +67,7 @@ public class PiezoDacMapTests : DriverTest
     [Fact]
     public void InvalidatedMapReportsAnInvalidStatus()
     {
-        double x = 0, y = 0, z = 1;
-        Ok(OI_SetPredictiveZ(out x, out y, out z));
+        Ok(OI_SetPredictiveZ(new[] { 0.0, 1, 0 }, new[] { 0.0, 0, 1 }, new double[3]));
         Same(0, OI_InvalidatePredictiveZ(), OI_GetPredictiveZ(0, 0, out _, out int status), status);
     }
 }

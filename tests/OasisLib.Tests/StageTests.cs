@@ -40,7 +40,7 @@ public class StageTests : DriverTest
         Assert.Equal(Timeout, OI_WaitForStoppedXY());
         Same(0, OI_HaltXY(), OI_WaitForStoppedXY(), 0);
         Same((0, 1, 1, 0), OI_DriveToLimitsXY(1, -1, 1), OI_ReadLimitAlarmsXY(out int a, out int b, out int c, out int d), (a, b, c, d));
-        Same((100L, 200L), OI_MoveToXY_Abs(100, 200, 1), OI_ReadXY_Abs(out long ax, out long ay), (ax, ay));
+        Same((-100, 200), OI_MoveToXY_Abs(-100, 200, 1), OI_ReadXY_Abs(out int ax, out int ay), (ax, ay));
         Same((1.0, 0.0), OI_SetAxisBacklash(X, 1), OI_GetBacklashXY(out x, out y), (x, y));
     }
 

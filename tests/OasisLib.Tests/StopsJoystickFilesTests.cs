@@ -10,8 +10,9 @@ public class StopsJoystickFilesTests : DriverTest
     [Fact]
     public void HaltAllAxesAndEmergencyStopStopEveryDrivenAxis()
     {
-        Same(0, OI_DriveContinuousXYZ(1, 2, 3) + OI_DriveContinuousF(4) + OI_HaltAllAxes(), OI_ReadPCBStatusEx(out ushort moving), moving & 0x3F);
-        Same(0, OI_DriveAxisContinuous(S, 1) + OI_EmergencyStopAll(), OI_ReadPCBStatusEx(out moving), moving & 0x3F);
+        var moving = new ushort[7];
+        Same(0, OI_DriveContinuousXYZ(1, 2, 3) + OI_DriveContinuousF(4) + OI_HaltAllAxes(), OI_ReadPCBStatusEx(moving), moving[0] & 0x3F);
+        Same(0, OI_DriveAxisContinuous(S, 1) + OI_EmergencyStopAll(), OI_ReadPCBStatusEx(moving), moving[0] & 0x3F);
         Same(5000u, OI_SetMoveTimeout(5000), OI_GetMoveTimeout(out uint timeout), timeout);
     }
 
