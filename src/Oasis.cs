@@ -515,7 +515,7 @@ namespace OasisLib
         public static extern int OI_ReadMaxMoveXYZ(out uint lpdwXSteps, out ushort lpwXDecel, out uint lpdwYSteps, out ushort lpwYDecel, out uint lpdwZSteps, out ushort lpwZDecel);
 
         /// <summary>
-        /// Takes a uint step count, while OI_StepAxisAbs takes a signed 64-bit long.
+        /// Takes a uint step count, while OI_StepAxisAbs takes a signed 32-bit int.
         /// </summary>
         [DllImport("oasis4i.dll")]
         public static extern int OI_StepAxis_Abs(int AxisID, uint dwSteps, int nWait);
