@@ -257,7 +257,7 @@ namespace OasisLib
         public static extern int OI_MoveAxis(int AxisID, double dValue, int nWait);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadAxis(int AxisID, out double pdVdalue);
+        public static extern int OI_ReadAxis(int AxisID, out double pdValue);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_GetAxisRange(int AxisID, out double pdMin, out double pdMax);
@@ -391,7 +391,7 @@ namespace OasisLib
         public static extern int OI_MoveAxisEx(int nCard, int AxisID, double dValue, int nWait);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadAxisEx(int nCard, int AxisID, out double pdVdalue);
+        public static extern int OI_ReadAxisEx(int nCard, int AxisID, out double pdValue);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_StepAxisEx(int nCard, int AxisID, double dValue, int nWait);
@@ -805,7 +805,7 @@ namespace OasisLib
         public static extern int OI_GetPiezoVoltageRange(out double pdMinVolts, out double pdMaxVolts);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_InitPiezo(int bFindLImits);
+        public static extern int OI_InitPiezo(int bFindLimits);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetPiezoDirection(int iReversed);
@@ -1109,7 +1109,7 @@ namespace OasisLib
         public static extern int OI_SetOriginT();
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadLimitAlarmsT(out int pdNeg, out int pdPos);
+        public static extern int OI_ReadLimitAlarmsT(out int pbNeg, out int pbPos);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetPitchT(double dPitchMM);
@@ -1124,7 +1124,7 @@ namespace OasisLib
         public static extern int OI_GetSpeedT(out double pdSpeed);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_SelectSpeedT(double dFmmPerSec, int nFlags);
+        public static extern int OI_SelectSpeedT(double dTmmPerSec, int nFlags);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_LookupSpeedT(int nCruise, out double pdSpeed);
@@ -1197,7 +1197,7 @@ namespace OasisLib
         public static extern int OI_SetOriginS();
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_ReadLimitAlarmsS(out int pdNeg, out int pdPos);
+        public static extern int OI_ReadLimitAlarmsS(out int pbNeg, out int pbPos);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetPitchS(double dPitchMM);
@@ -1212,7 +1212,7 @@ namespace OasisLib
         public static extern int OI_GetSpeedS(out double pdSpeed);
 
         [DllImport("oasis4i.dll")]
-        public static extern int OI_SelectSpeedS(double dFmmPerSec, int nFlags);
+        public static extern int OI_SelectSpeedS(double dSmmPerSec, int nFlags);
 
         [DllImport("oasis4i.dll")]
         public static extern int OI_LookupSpeedS(int nCruise, out double pdSpeed);
