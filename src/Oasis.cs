@@ -1387,7 +1387,7 @@ namespace OasisLib
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetShutterAxis(int nShutter, int nAxisID);
 
-        // AutoFreocus Video
+        // AutoFocus Video
         [DllImport("oasis4i.dll")]
         public static extern int OI_SetAutoFocus(double dRange, int wSpeed, int wTolerance);
 

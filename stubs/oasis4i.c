@@ -736,7 +736,7 @@ API(OI_ChangerIsMoving, (int k, int *p), IDX(k, NCHG); *p = 0)
 API(OI_ChangerInit, (int k), CHG(k); g->pos = 1)
 API(OI_ChangerOpen, (int k), CHG(k); g->open = 1)
 
-/* AutoFreocus Video. The sample is in focus at zfocus: the focus score, 0 to 1000, peaks there. */
+/* AutoFocus Video. The sample is in focus at zfocus: the focus score, 0 to 1000, peaks there. */
 static double score(const Card *c, double z) { double d = (z - c->zfocus) / 10; return 1000 / (1 + d * d); }
 
 /* Samples Z every step over range around the current Z, within the travel, and leaves Z at the best
